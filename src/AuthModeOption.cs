@@ -1,0 +1,11 @@
+/// <summary>
+/// Members take implicit values 0 to 2 in declaration order.
+/// </summary>
+public enum AuthModeOption
+{
+    Auth,
+
+    AuthOnce,
+
+    AuthOnceWss
+}

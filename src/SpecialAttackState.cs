@@ -1,0 +1,12 @@
+public enum SpecialAttackState
+{
+    /// <summary>
+    /// None is zero, the default, and is distinct from Idle.
+    /// </summary>
+    None,
+
+    Idle,
+    Working,
+    FinishedStep,
+    FinishedAll
+}
