@@ -80,7 +80,7 @@ public class BoardArry : MonoBehaviourSingleton<BoardArry>
 							if(string.IsNullOrEmpty(effectStrings[i]))continue;
 
 							CellEffectType cellEffectType = (CellEffectType)int.Parse(effectStrings[i]);
-							if(cellEffectType != CellEffectType.CET_NONE)
+							if(cellEffectType != CellEffectType.None)
 							{
 								effects.Add(cellEffectType);
 							}

@@ -81,7 +81,7 @@ public class GameManager : ASingleton<GameManager> {
 
         public void onAudioFocusChange(int focus)
         {
-            m_HasAudioFocus = (focus < 0);
+            m_HasAudioFocus = (focus > 0);
 
             Debug.Log("m_HasAudioFocus " + m_HasAudioFocus + "focus " + focus);
         }
@@ -195,9 +195,7 @@ public class GameManager : ASingleton<GameManager> {
 			language = lang;
 		}
 
-        // This is the value handed to Localization, independent of the language chosen above; only
-        // the PlayerPrefs entry and log use that choice.
-        Localization.language = "Polish [PL]";
+        Localization.language = language;
 
 		PlayerPrefs.SetString("Language", language);
 		Debug.Log("Current Language: " + language);

@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Mage shop: keeps the list of magic items now equipped in the backpack's three magic slots.
+/// </summary>
+public class MageLogic : MonoBehaviour {
+
+	public BackpackLogic backpackLogic;
+	public List<GameItem> activeItems = new List<GameItem> ();
+
+	/// <summary>
+	/// Rebuilds activeItems from the three magic slots, skipping empty ones.
+	/// </summary>
+	public void RefreshActiveItems () {
+		if (backpackLogic == null) {
+			backpackLogic = Holder.Instance.backpackLogic;
+		}
+		activeItems.Clear ();
+		AddActive (backpackLogic.GetInventoryMagicSlot_1 ());
+		AddActive (backpackLogic.GetInventoryMagicSlot_2 ());
+		AddActive (backpackLogic.GetInventoryMagicSlot_3 ());
+	}
+
+	private void AddActive (GameObject slot) {
+		GameItem gameItem = slot.GetComponentInChildren<GameItem> (true);
+		if (gameItem != null) {
+			activeItems.Add (gameItem);
+		}
+	}
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Duel matchmaking through Photon: connects, looks for a random open room (creating one for two
+/// when none is open) and, once the opponent is in, starts the duel on the Board scene. Stopping
+/// the search leaves the room.
+/// </summary>
+public class NetworkManager : MonoBehaviour {
+	public string gameVersion = "1.0";
+	public byte maxPlayers = 2;
+
+	[System.NonSerialized]
+	public bool isSearching;
+
+	public void Connect() {
+		PhotonNetwork.ConnectUsingSettings(gameVersion);
+	}
+
+	public void StartFindRoom() {
+		isSearching = true;
+		PhotonNetwork.JoinRandomRoom();
+	}
+
+	public void StopFindRoom() {
+		isSearching = false;
+		if (PhotonNetwork.inRoom) {
+			PhotonNetwork.LeaveRoom();
+		}
+	}
+
+	// Photon callbacks.
+
+	public void OnPhotonRandomJoinFailed() {
+		if (isSearching) {
+			PhotonNetwork.CreateRoom(null, new RoomOptions { MaxPlayers = maxPlayers }, null);
+		}
+	}
+
+	public void OnJoinedRoom() {
+		CheckRoomFull();
+	}
+
+	public void OnPhotonPlayerConnected(PhotonPlayer player) {
+		CheckRoomFull();
+	}
+
+	public void OnLeftRoom() {
+		isSearching = false;
+	}
+
+	void CheckRoomFull() {
+		if (isSearching && PhotonNetwork.room.PlayerCount >= maxPlayers) {
+			isSearching = false;
+			AchievementsManager.TriggerAchievement(AchivementType.TryMultiplayer);
+			SceneManager.LoadScene("Board");
+		}
+	}
+}

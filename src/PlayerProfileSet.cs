@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// Hero portraits by hero id in three sizes. Loaded from Resources/SpriteSets/PlayerProfileSet.
+/// </summary>
+[CreateAssetMenu]
+public class PlayerProfileSet : ScriptableObject {
+
+	public Sprite[] spritesSmall;
+	public Sprite[] spritesMedium;
+	public Sprite[] spritesBig;
+
+	/// <summary>
+	/// size 0 small, 1 medium, 2 big.
+	/// </summary>
+	public Sprite GetSpriteId (int id, int size) {
+		if (size == 0) {
+			return spritesSmall [id];
+		}
+		if (size == 1) {
+			return spritesMedium [id];
+		}
+		return spritesBig [id];
+	}
+}

@@ -1,0 +1,273 @@
+// Stands in for Photon PUN's PhotonNetwork: no server is rebuilt; a local simulation answers, driven by the Simulate... test hooks.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Client side of the duel service. The game's operations are answered one frame later (a server
+/// round trip) by calling PUN's callbacks (OnConnectedToMaster, then OnJoinedLobby, OnFailedToConnectToPhoton,
+/// OnPhotonRandomJoinFailed, OnCreatedRoom, OnJoinedRoom, OnLeftRoom, ...) by name on every active
+/// MonoBehaviour. Connecting fails unless a test calls SimulateServer(true); the opponent exists only
+/// through the Simulate... hooks, which act at once.
+/// </summary>
+public static class PhotonNetwork
+{
+	public delegate void EventCallback(byte eventCode, object content, int senderId);
+
+	/// <summary>An event this client sent, kept in SentEvents.</summary>
+	public class SentEvent
+	{
+		public byte Code;
+		public object Content;
+		public bool Reliable;
+		public RaiseEventOptions Options;
+	}
+
+	/// <summary>Called for each event from another player (and for one's own sent to All).</summary>
+	public static EventCallback OnEventCall;
+	public static readonly List<SentEvent> SentEvents = new List<SentEvent>();
+
+	static ClientState mState = ClientState.PeerCreated;
+	static bool mServerOnline;
+	static Room mOpenRoom;
+	static readonly PhotonPlayer mLocal = new PhotonPlayer(true, -1, string.Empty);
+	static readonly List<Action> mPending = new List<Action>();
+	static PhotonHandler mHandler;
+
+	public static ClientState connectionStateDetailed { get { return mState; } }
+	public static bool connected { get { return mState >= ClientState.ConnectedToMaster; } }
+	public static bool connectedAndReady { get { return mState == ClientState.ConnectedToMaster || mState == ClientState.JoinedLobby || mState == ClientState.Joined; } }
+	public static bool insideLobby { get { return mState == ClientState.JoinedLobby; } }
+	public static bool inRoom { get { return mState == ClientState.Joined; } }
+	public static TypedLobby lobby { get; private set; }
+	public static Room room { get; private set; }
+	public static PhotonPlayer player { get { return mLocal; } }
+	public static bool isMasterClient { get { return room != null && room.MasterClientId == mLocal.ID; } }
+	public static PhotonPlayer[] otherPlayers { get { return room == null ? new PhotonPlayer[0] : room.Players.FindAll(p => !p.IsLocal).ToArray(); } }
+
+	public static bool ConnectUsingSettings(string gameVersion)
+	{
+		if (mState >= ClientState.ConnectingToMasterserver) return false;
+		mState = ClientState.ConnectingToMasterserver;
+		Later(() =>
+		{
+			if (!mServerOnline)
+			{
+				mState = ClientState.Disconnected;
+				Send("OnFailedToConnectToPhoton");
+				return;
+			}
+			mState = ClientState.ConnectedToMaster;
+			Send("OnConnectedToMaster");
+			EnterLobby();
+		});
+		return true;
+	}
+
+	/// <summary>Joins the room an opponent opened (SimulateOpenRoom), else OnPhotonRandomJoinFailed.</summary>
+	public static bool JoinRandomRoom()
+	{
+		if (!connectedAndReady || inRoom) return false;
+		ClientState before = mState;
+		mState = ClientState.Joining;
+		Later(() =>
+		{
+			if (mOpenRoom == null)
+			{
+				mState = before;
+				Send("OnPhotonRandomJoinFailed", (object)new object[] { (short)32760, "No match found" });
+				return;
+			}
+			EnterRoom(mOpenRoom);
+			mOpenRoom = null;
+			Send("OnJoinedRoom");
+		});
+		return true;
+	}
+
+	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
+	{
+		if (!connectedAndReady || inRoom) return false;
+		mState = ClientState.Joining;
+		Later(() =>
+		{
+			EnterRoom(new Room(roomName ?? Guid.NewGuid().ToString(), roomOptions != null ? roomOptions.MaxPlayers : (byte)0));
+			Send("OnCreatedRoom");
+			Send("OnJoinedRoom");
+		});
+		return true;
+	}
+
+	/// <summary>Back to the lobby (or master server); false when not in a room.</summary>
+	public static bool LeaveRoom()
+	{
+		if (!inRoom)
+		{
+			Debug.LogWarning("PhotonNetwork.LeaveRoom: not in a room (" + mState + ")");
+			return false;
+		}
+		mState = ClientState.Leaving;
+		Later(() =>
+		{
+			room = null;
+			mState = lobby != null ? ClientState.JoinedLobby : ClientState.ConnectedToMaster;
+			Send("OnLeftRoom");
+		});
+		return true;
+	}
+
+	public static void Disconnect()
+	{
+		bool wasConnected = connected;
+		mPending.Clear();
+		room = null;
+		lobby = null;
+		mState = ClientState.Disconnected;
+		if (wasConnected) Later(() => Send("OnDisconnectedFromPhoton"));
+	}
+
+	/// <summary>Sends an event to the room and records it; false when not in a room.</summary>
+	public static bool RaiseEvent(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options)
+	{
+		if (!inRoom) return false;
+		SentEvents.Add(new SentEvent { Code = eventCode, Content = eventContent, Reliable = sendReliable, Options = options });
+		byte receivers = options != null && options.Receivers != null ? Convert.ToByte(options.Receivers) : (byte)0;
+		int me = mLocal.ID;
+		if (receivers == 1 || (receivers == 2 && isMasterClient)) Later(() => DeliverEvent(eventCode, eventContent, me));
+		return true;
+	}
+
+	/// <summary>Test hook: whether a later ConnectUsingSettings reaches a server (false at start).</summary>
+	public static void SimulateServer(bool online) { mServerOnline = online; }
+
+	/// <summary>Test hook: an opponent waits in its own room; the next JoinRandomRoom joins it.</summary>
+	public static void SimulateOpenRoom(string opponentName)
+	{
+		mOpenRoom = new Room("room of " + opponentName, 2);
+		mOpenRoom.Players.Add(new PhotonPlayer(false, 1, opponentName));
+		mOpenRoom.MasterClientId = 1;
+	}
+
+	/// <summary>Test hook: an opponent enters this client's room (OnPhotonPlayerConnected).</summary>
+	public static PhotonPlayer SimulateOpponentJoined(string opponentName)
+	{
+		PhotonPlayer opponent = new PhotonPlayer(false, NextId(room), opponentName);
+		room.Players.Add(opponent);
+		Send("OnPhotonPlayerConnected", opponent);
+		return opponent;
+	}
+
+	/// <summary>Test hook: the other players leave; this client becomes master.</summary>
+	public static void SimulateOpponentLeft()
+	{
+		room.MasterClientId = mLocal.ID;
+		foreach (PhotonPlayer p in otherPlayers)
+		{
+			room.Players.Remove(p);
+			Send("OnPhotonPlayerDisconnected", p);
+		}
+	}
+
+	/// <summary>Test hook: straight into a two-player room, without callbacks.</summary>
+	public static void SimulateJoinedRoom(bool asMaster, string opponentName)
+	{
+		mServerOnline = true;
+		lobby = TypedLobby.Default;
+		Room r = new Room("duel", 2);
+		if (!asMaster)
+		{
+			r.Players.Add(new PhotonPlayer(false, 1, opponentName));
+			r.MasterClientId = 1;
+		}
+		EnterRoom(r);
+		if (asMaster) r.Players.Add(new PhotonPlayer(false, 2, opponentName));
+	}
+
+	/// <summary>Test hook: an event from player senderId arrives (OnEventCall at once).</summary>
+	public static void DeliverEvent(byte eventCode, object content, int senderId)
+	{
+		if (OnEventCall != null) OnEventCall(eventCode, content, senderId);
+	}
+
+	/// <summary>Test hook: no server, disconnected, nothing sent or pending.</summary>
+	public static void SimulateReset()
+	{
+		mPending.Clear();
+		SentEvents.Clear();
+		mServerOnline = false;
+		mOpenRoom = null;
+		room = null;
+		lobby = null;
+		mLocal.ID = -1;
+		mState = ClientState.PeerCreated;
+	}
+
+	static void EnterLobby()
+	{
+		lobby = TypedLobby.Default;
+		mState = ClientState.JoinedLobby;
+		Send("OnJoinedLobby");
+	}
+
+	static void EnterRoom(Room r)
+	{
+		mLocal.ID = NextId(r);
+		r.Players.Add(mLocal);
+		if (r.Players.Count == 1) r.MasterClientId = mLocal.ID;
+		room = r;
+		mState = ClientState.Joined;
+	}
+
+	static int NextId(Room r)
+	{
+		int id = 1;
+		foreach (PhotonPlayer p in r.Players) id = Math.Max(id, p.ID + 1);
+		return id;
+	}
+
+	static void Later(Action action)
+	{
+		mPending.Add(action);
+		if (mHandler == null)
+		{
+			GameObject go = new GameObject("PhotonMono");
+			UnityEngine.Object.DontDestroyOnLoad(go);
+			mHandler = go.AddComponent<PhotonHandler>();
+		}
+	}
+
+	/// <summary>Runs the answers queued before this frame.</summary>
+	internal static void RunPending()
+	{
+		Action[] now = mPending.ToArray();
+		mPending.Clear();
+		foreach (Action a in now) a();
+	}
+
+	/// <summary>Calls the callback on every active MonoBehaviour having it, with args if it takes them.</summary>
+	static void Send(string callback, params object[] args)
+	{
+		foreach (MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+		{
+			if (!mb.isActiveAndEnabled) continue;
+			for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				MethodInfo m = t.GetMethod(callback, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if (m == null) continue;
+				int n = m.GetParameters().Length;
+				if (n == 0 || n == args.Length) m.Invoke(mb, n == 0 ? null : args);
+				break;
+			}
+		}
+	}
+}
+
+/// <summary>Hidden object that lets the simulated server answer once per frame.</summary>
+internal class PhotonHandler : MonoBehaviour
+{
+	void Update()
+	{
+		PhotonNetwork.RunPending();
+	}
+}

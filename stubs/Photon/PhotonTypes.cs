@@ -1,0 +1,99 @@
+// Stands in for Photon PUN's client state, player, room, lobby, option and stream types.
+using System.Collections.Generic;
+
+/// <summary>
+/// Client states, ordered: from JoinedLobby on the client is in the lobby or further on.
+/// </summary>
+public enum ClientState
+{
+	Uninitialized,
+	PeerCreated,
+	Disconnected,
+	Disconnecting,
+	ConnectingToMasterserver,
+	ConnectedToMaster,
+	JoinedLobby,
+	Joining,
+	Joined,
+	Leaving
+}
+
+/// <summary>A player of a room: actor number ID (1 for the room's creator, then 2, ...).</summary>
+public class PhotonPlayer
+{
+	public int ID;
+	public string NickName;
+	public readonly bool IsLocal;
+
+	public PhotonPlayer(bool isLocal, int id, string nickName)
+	{
+		IsLocal = isLocal;
+		ID = id;
+		NickName = nickName;
+	}
+}
+
+/// <summary>A room with its players and the actor number of its master client.</summary>
+public class Room
+{
+	public string Name;
+	public byte MaxPlayers;
+	public int MasterClientId;
+	public readonly List<PhotonPlayer> Players = new List<PhotonPlayer>();
+
+	public Room(string name, byte maxPlayers)
+	{
+		Name = name;
+		MaxPlayers = maxPlayers;
+	}
+
+	public int PlayerCount { get { return Players.Count; } }
+}
+
+public class RoomOptions
+{
+	public byte MaxPlayers;
+}
+
+public class TypedLobby
+{
+	public static readonly TypedLobby Default = new TypedLobby();
+	public string Name = string.Empty;
+}
+
+/// <summary>
+/// Receivers takes a ReceiverGroup value (Others 0, All 1, MasterClient 2); unset means Others.
+/// </summary>
+public class RaiseEventOptions
+{
+	public System.Enum Receivers;
+}
+
+/// <summary>
+/// Values the owner of a synchronised object writes, read back in the same order by the others.
+/// </summary>
+public class PhotonStream
+{
+	readonly List<object> mData;
+	int mRead;
+
+	public PhotonStream(bool write, object[] incomingData)
+	{
+		isWriting = write;
+		mData = new List<object>(incomingData ?? new object[0]);
+	}
+
+	public bool isWriting { get; private set; }
+	public bool isReading { get { return !isWriting; } }
+
+	public void SendNext(object obj) { if (isWriting) mData.Add(obj); }
+
+	public object ReceiveNext() { return mData[mRead++]; }
+}
+
+/// <summary>Who sent a message and when (seconds).</summary>
+public struct PhotonMessageInfo
+{
+	public PhotonPlayer sender;
+	public double timestamp;
+}

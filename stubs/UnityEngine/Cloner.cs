@@ -1,0 +1,135 @@
+// Stand-in for Unity's object cloning behind Object.Instantiate.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// Deep-copies a GameObject tree: new GameObjects and components, fields copied by reflection (values as
+	/// they are, lists/arrays and [Serializable] classes copied, references into the cloned tree pointed at the
+	/// clones). Fields of non-serializable types (dictionaries, delegates...), readonly and [NonSerialized]
+	/// fields keep the new instance's initial values. Awake/OnEnable run on the clone once it is complete.
+	/// </summary>
+	internal static class Cloner
+	{
+		internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? pos, Quaternion rot = default(Quaternion))
+		{
+			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			if (original is GameObject go) return CloneTree(go, parent, worldSpace, pos, rot, null);
+			if (original is Component c)
+			{
+				Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+				CloneTree(c.gameObject, parent, worldSpace, pos, rot, map);
+				return map[c];
+			}
+			Object copy = original.CloneShallow();
+			copy.m_Name = original.m_Name + "(Clone)";
+			return copy;
+		}
+
+		static GameObject CloneTree(GameObject src, Transform parent, bool worldSpace, Vector3? pos, Quaternion rot, Dictionary<Object, Object> map)
+		{
+			map = map ?? new Dictionary<Object, Object>();
+			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
+			GameObject root = CopyNode(src, map, pairs);
+			root.m_Name = src.m_Name + "(Clone)";
+			foreach (var p in pairs)
+			{
+				CopyFields(p.Key, p.Value, map);
+				if (p.Key is Behaviour b) ((Behaviour)p.Value).m_Enabled = b.m_Enabled;
+			}
+			Transform t = root.transform;
+			if (parent != null) { t.m_Parent = parent; parent.m_Children.Add(t); }
+			if (pos.HasValue) { t.position = pos.Value; t.rotation = rot; }
+			else if (parent == null || worldSpace)
+			{
+				t.position = src.transform.position; t.rotation = src.transform.rotation;
+				if (parent == null) t.localScale = src.transform.lossyScale;
+			}
+			Engine.BeginDefer();
+			foreach (var p in pairs) Engine.ComponentAdded(p.Value);
+			Engine.EndDefer();
+			return root;
+		}
+
+		static GameObject CopyNode(GameObject s, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
+		{
+			GameObject d = new GameObject(s.m_Name);
+			d.m_ActiveSelf = s.m_ActiveSelf;
+			d.tag = s.tag; d.layer = s.layer;
+			map[s] = d; map[s.transform] = d.transform;
+			d.transform.localPosition = s.transform.localPosition;
+			d.transform.localRotation = s.transform.localRotation;
+			d.transform.localScale = s.transform.localScale;
+			foreach (Component c in s.m_Components)
+			{
+				if (c is Transform || c.m_Destroyed) continue;
+				Component nc = (Component)Activator.CreateInstance(c.GetType(), true);
+				nc.m_GameObject = d;
+				d.m_Components.Add(nc);
+				map[c] = nc;
+				pairs.Add(new KeyValuePair<Component, Component>(c, nc));
+			}
+			foreach (Transform ch in s.transform.m_Children)
+			{
+				GameObject dc = CopyNode(ch.m_GameObject, map, pairs);
+				dc.transform.m_Parent = d.transform;
+				d.transform.m_Children.Add(dc.transform);
+			}
+			return d;
+		}
+
+		static bool IsEngineBase(Type t)
+		{
+			return t == typeof(MonoBehaviour) || t == typeof(Behaviour) || t == typeof(Component) || t == typeof(Object) || t == typeof(object) || t == typeof(ScriptableObject);
+		}
+
+		internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth = 0)
+		{
+			for (Type t = src.GetType(); t != null && !IsEngineBase(t); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !Serializable(f.FieldType)) continue;
+					f.SetValue(dst, CopyValue(f.GetValue(src), map, depth));
+				}
+		}
+
+		static bool Serializable(Type t)
+		{
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType) return true;
+			if (typeof(Object).IsAssignableFrom(t)) return true;
+			if (typeof(Delegate).IsAssignableFrom(t)) return false;
+			if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
+			return t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System");
+		}
+
+		static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
+		{
+			if (v == null) return null;
+			if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
+			Type t = v.GetType();
+			if (t.IsValueType || v is string) return v;
+			if (v is Array a)
+			{
+				Array na = Array.CreateInstance(t.GetElementType(), a.Length);
+				for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map, depth), i);
+				return na;
+			}
+			if (v is IList list && t.IsGenericType)
+			{
+				IList nl = (IList)Activator.CreateInstance(t);
+				foreach (object e in list) nl.Add(CopyValue(e, map, depth));
+				return nl;
+			}
+			if (depth >= 7 || !Serializable(t)) return v;
+			object copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
+			CopyFields(v, copy, map, depth + 1);
+			return copy;
+		}
+	}
+}

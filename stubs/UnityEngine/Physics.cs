@@ -1,0 +1,16 @@
+// Stand-in for UnityEngine's colliders (state only: no physics runs).
+namespace UnityEngine
+{
+	/// <summary>Collider: enabled flag.</summary>
+	public class Collider : Component
+	{
+		public bool enabled = true;
+	}
+
+	/// <summary>Box collider: center and size.</summary>
+	public class BoxCollider : Collider
+	{
+		public Vector3 center;
+		public Vector3 size = Vector3.one;
+	}
+}
