@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base of every test: a fresh engine stand-in (no objects, empty scene, cleared PlayerPrefs and
-/// resources) and its own save folder.
+/// resources), no network or store state left by another test, and its own save folder.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -12,6 +12,9 @@ public abstract class GameTest : IDisposable
 	{
 		Host.EchoLogs = false;
 		Host.Reset();
+		PhotonNetwork.SimulateReset();
+		UM_InAppPurchaseManager.Client.ResetForTest();
+		PersistenceData.saveOnNextFrame = false;
 		Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Host.PersistentDataPath);
 	}

@@ -146,10 +146,11 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
 			return null;
 		}
+		/// <summary>Calls a no-argument method by name; one returning an IEnumerator (Start) runs as a coroutine.</summary>
 		internal static void Call(MonoBehaviour mb, string name)
 		{
 			MethodInfo m = FindNoArgs(mb.GetType(), name);
-			if (m != null) Invoke(m, mb, null);
+			if (m != null && Invoke(m, mb, null) is IEnumerator routine) StartCoroutine(mb, routine, name);
 		}
 		/// <summary>Calls a method by name taking the argument (or none); false if there is no such method.</summary>
 		internal static bool CallByName(MonoBehaviour mb, string name, object arg)

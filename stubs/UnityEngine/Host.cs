@@ -139,7 +139,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>A fresh player: every object destroyed, an empty "Main" scene; PlayerPrefs, time, input, screen,
-		/// logs, resources and ads cleared. Registered scene builders are kept.</summary>
+		/// logs, resources, ads and registered scenes cleared.</summary>
 		public static void Reset()
 		{
 			Engine.Reset();
@@ -160,6 +160,8 @@ namespace UnityEngine
 			s_FixedAccum = 0f;
 			Logs.Clear();
 			Exceptions.Clear();
+			SceneNames.Clear();
+			SceneBuilders.Clear();
 		}
 	}
 }
