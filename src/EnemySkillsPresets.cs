@@ -3,13 +3,12 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Tuning of one enemy skill: turns between uses and its power (cells webbed, children spawned).
+/// Tuning of one enemy skill: its power (cells webbed, children spawned).
 /// </summary>
 [Serializable]
 public class EnemySkillPreset
 {
 	public EnemySkillTypes type;
-	public int cooldown;
 	public int power;
 }
 

@@ -45,11 +45,6 @@ public class MainGUI : MonoBehaviourSingleton<MainGUI>
 			start(0f, onEnd, c, speed);
 		}
 
-		public bool IsFading()
-		{
-			return fading;
-		}
-
 		void start(float to, Action onEnd, Color c, float speed)
 		{
 			color = new Color(c.r, c.g, c.b, color.a);

@@ -5,14 +5,10 @@ using UnityEngine;
 /// <summary>
 /// Places the active children, in child order, on a grid of cellWidth x cellHeight starting at the
 /// origin and going right (x) and down (y). With maxPerLine above zero a new line starts after that
-/// many; Vertical arrangement fills columns instead of rows. Setting repositionNow lays them out in
-/// the next Update.
+/// many. Setting repositionNow lays them out in the next Update.
 /// </summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 	public int maxPerLine = 0;
@@ -40,10 +36,8 @@ public class UIGrid : MonoBehaviour
 
 		for (int i = 0; i < children.Count; i++)
 		{
-			int along = maxPerLine > 0 ? i % maxPerLine : i;
-			int line = maxPerLine > 0 ? i / maxPerLine : 0;
-			int x = arrangement == Arrangement.Horizontal ? along : line;
-			int y = arrangement == Arrangement.Horizontal ? line : along;
+			int x = maxPerLine > 0 ? i % maxPerLine : i;
+			int y = maxPerLine > 0 ? i / maxPerLine : 0;
 			float z = children[i].localPosition.z;
 			children[i].localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
 		}

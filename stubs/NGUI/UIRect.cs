@@ -1,4 +1,4 @@
-// Stands in for NGUI's UIRect: the common base of widgets and panels (alpha, edges, cached transform).
+// Stands in for NGUI's UIRect: the common base of widgets and panels (alpha, edges, cached game object).
 using UnityEngine;
 
 /// <summary>
@@ -7,7 +7,6 @@ using UnityEngine;
 public abstract class UIRect : MonoBehaviour
 {
 	public GameObject cachedGameObject { get { return gameObject; } }
-	public Transform cachedTransform { get { return transform; } }
 
 	public abstract float alpha { get; set; }
 

@@ -9,7 +9,7 @@ using UnityEngine;
 /// round trip) by calling PUN's callbacks (OnConnectedToMaster, then OnJoinedLobby, OnFailedToConnectToPhoton,
 /// OnPhotonRandomJoinFailed, OnCreatedRoom, OnJoinedRoom, OnLeftRoom, ...) by name on every active
 /// MonoBehaviour. Connecting fails unless a test calls SimulateServer(true); the opponent exists only
-/// through the Simulate... hooks, which act at once.
+/// through SimulateJoinedRoom, which acts at once.
 /// </summary>
 public static class PhotonNetwork
 {
@@ -30,7 +30,6 @@ public static class PhotonNetwork
 
 	static ClientState mState = ClientState.PeerCreated;
 	static bool mServerOnline;
-	static Room mOpenRoom;
 	static readonly PhotonPlayer mLocal = new PhotonPlayer(true, -1, string.Empty);
 	static readonly List<Action> mPending = new List<Action>();
 	static PhotonHandler mHandler;
@@ -38,13 +37,10 @@ public static class PhotonNetwork
 	public static ClientState connectionStateDetailed { get { return mState; } }
 	public static bool connected { get { return mState >= ClientState.ConnectedToMaster; } }
 	public static bool connectedAndReady { get { return mState == ClientState.ConnectedToMaster || mState == ClientState.JoinedLobby || mState == ClientState.Joined; } }
-	public static bool insideLobby { get { return mState == ClientState.JoinedLobby; } }
 	public static bool inRoom { get { return mState == ClientState.Joined; } }
 	public static TypedLobby lobby { get; private set; }
 	public static Room room { get; private set; }
-	public static PhotonPlayer player { get { return mLocal; } }
 	public static bool isMasterClient { get { return room != null && room.MasterClientId == mLocal.ID; } }
-	public static PhotonPlayer[] otherPlayers { get { return room == null ? new PhotonPlayer[0] : room.Players.FindAll(p => !p.IsLocal).ToArray(); } }
 
 	public static bool ConnectUsingSettings(string gameVersion)
 	{
@@ -65,7 +61,7 @@ public static class PhotonNetwork
 		return true;
 	}
 
-	/// <summary>Joins the room an opponent opened (SimulateOpenRoom), else OnPhotonRandomJoinFailed.</summary>
+	/// <summary>No opponent has a room open here: always OnPhotonRandomJoinFailed.</summary>
 	public static bool JoinRandomRoom()
 	{
 		if (!connectedAndReady || inRoom) return false;
@@ -73,15 +69,8 @@ public static class PhotonNetwork
 		mState = ClientState.Joining;
 		Later(() =>
 		{
-			if (mOpenRoom == null)
-			{
-				mState = before;
-				Send("OnPhotonRandomJoinFailed", (object)new object[] { (short)32760, "No match found" });
-				return;
-			}
-			EnterRoom(mOpenRoom);
-			mOpenRoom = null;
-			Send("OnJoinedRoom");
+			mState = before;
+			Send("OnPhotonRandomJoinFailed", (object)new object[] { (short)32760, "No match found" });
 		});
 		return true;
 	}
@@ -117,16 +106,6 @@ public static class PhotonNetwork
 		return true;
 	}
 
-	public static void Disconnect()
-	{
-		bool wasConnected = connected;
-		mPending.Clear();
-		room = null;
-		lobby = null;
-		mState = ClientState.Disconnected;
-		if (wasConnected) Later(() => Send("OnDisconnectedFromPhoton"));
-	}
-
 	/// <summary>Sends an event to the room and records it; false when not in a room.</summary>
 	public static bool RaiseEvent(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options)
 	{
@@ -140,34 +119,6 @@ public static class PhotonNetwork
 
 	/// <summary>Test hook: whether a later ConnectUsingSettings reaches a server (false at start).</summary>
 	public static void SimulateServer(bool online) { mServerOnline = online; }
-
-	/// <summary>Test hook: an opponent waits in its own room; the next JoinRandomRoom joins it.</summary>
-	public static void SimulateOpenRoom(string opponentName)
-	{
-		mOpenRoom = new Room("room of " + opponentName, 2);
-		mOpenRoom.Players.Add(new PhotonPlayer(false, 1, opponentName));
-		mOpenRoom.MasterClientId = 1;
-	}
-
-	/// <summary>Test hook: an opponent enters this client's room (OnPhotonPlayerConnected).</summary>
-	public static PhotonPlayer SimulateOpponentJoined(string opponentName)
-	{
-		PhotonPlayer opponent = new PhotonPlayer(false, NextId(room), opponentName);
-		room.Players.Add(opponent);
-		Send("OnPhotonPlayerConnected", opponent);
-		return opponent;
-	}
-
-	/// <summary>Test hook: the other players leave; this client becomes master.</summary>
-	public static void SimulateOpponentLeft()
-	{
-		room.MasterClientId = mLocal.ID;
-		foreach (PhotonPlayer p in otherPlayers)
-		{
-			room.Players.Remove(p);
-			Send("OnPhotonPlayerDisconnected", p);
-		}
-	}
 
 	/// <summary>Test hook: straight into a two-player room, without callbacks.</summary>
 	public static void SimulateJoinedRoom(bool asMaster, string opponentName)
@@ -196,7 +147,6 @@ public static class PhotonNetwork
 		mPending.Clear();
 		SentEvents.Clear();
 		mServerOnline = false;
-		mOpenRoom = null;
 		room = null;
 		lobby = null;
 		mLocal.ID = -1;

@@ -6,10 +6,8 @@ using System.Collections.Generic;
 /// </summary>
 public enum ClientState
 {
-	Uninitialized,
 	PeerCreated,
 	Disconnected,
-	Disconnecting,
 	ConnectingToMasterserver,
 	ConnectedToMaster,
 	JoinedLobby,
@@ -58,7 +56,6 @@ public class RoomOptions
 public class TypedLobby
 {
 	public static readonly TypedLobby Default = new TypedLobby();
-	public string Name = string.Empty;
 }
 
 /// <summary>
@@ -70,30 +67,9 @@ public class RaiseEventOptions
 }
 
 /// <summary>
-/// Values the owner of a synchronised object writes, read back in the same order by the others.
+/// Values the owner of a synchronised object writes for the others (no members: only IPunObservable names the type).
 /// </summary>
-public class PhotonStream
-{
-	readonly List<object> mData;
-	int mRead;
+public class PhotonStream { }
 
-	public PhotonStream(bool write, object[] incomingData)
-	{
-		isWriting = write;
-		mData = new List<object>(incomingData ?? new object[0]);
-	}
-
-	public bool isWriting { get; private set; }
-	public bool isReading { get { return !isWriting; } }
-
-	public void SendNext(object obj) { if (isWriting) mData.Add(obj); }
-
-	public object ReceiveNext() { return mData[mRead++]; }
-}
-
-/// <summary>Who sent a message and when (seconds).</summary>
-public struct PhotonMessageInfo
-{
-	public PhotonPlayer sender;
-	public double timestamp;
-}
+/// <summary>Who sent a message and when (no fields: only IPunObservable names the type).</summary>
+public struct PhotonMessageInfo { }

@@ -10,17 +10,9 @@ public class ISN_LocalNotification
 }
 
 /// <summary>
-/// Raises OnLocalNotificationReceived when the host delivers a notification (Receive).
+/// The game subscribes to OnLocalNotificationReceived; no notification arrives here.
 /// </summary>
 public static class ISN_LocalNotificationsController
 {
 	public static event Action<ISN_LocalNotification> OnLocalNotificationReceived;
-
-	/// <summary>
-	/// Host hook: a local notification arrives while the app runs.
-	/// </summary>
-	public static void Receive(ISN_LocalNotification notification)
-	{
-		if (OnLocalNotificationReceived != null) OnLocalNotificationReceived(notification);
-	}
 }

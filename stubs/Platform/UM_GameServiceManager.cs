@@ -5,8 +5,6 @@ using UnityEngine;
 
 public enum UM_ConnectionState
 {
-	UNDEFINED,
-	CONNECTING,
 	CONNECTED,
 	DISCONNECTED
 }
@@ -65,13 +63,5 @@ public class UM_GameServiceManager : SA.Common.Pattern.Singleton<UM_GameServiceM
 		Player = new UM_Player(playerName);
 		mState = UM_ConnectionState.CONNECTED;
 		if (OnPlayerConnected != null) OnPlayerConnected();
-	}
-
-	/// <summary>Test hook: signs the player out (OnPlayerDisconnected).</summary>
-	public void DisconnectForTest()
-	{
-		Player = null;
-		mState = UM_ConnectionState.DISCONNECTED;
-		if (OnPlayerDisconnected != null) OnPlayerDisconnected();
 	}
 }

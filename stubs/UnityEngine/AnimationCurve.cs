@@ -25,13 +25,6 @@ namespace UnityEngine
 		}
 
 		public static AnimationCurve Linear(float t0, float v0, float t1, float v1) { return new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1)); }
-		/// <summary>Eased curve, sampled as 11 keys of a smooth step.</summary>
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1)
-		{
-			Keyframe[] k = new Keyframe[11];
-			for (int i = 0; i <= 10; i++) k[i] = new Keyframe(t0 + (t1 - t0) * i / 10f, Mathf.SmoothStep(v0, v1, i / 10f));
-			return new AnimationCurve(k);
-		}
 
 		public float Evaluate(float time)
 		{

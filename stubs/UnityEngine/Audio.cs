@@ -12,26 +12,21 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Plays nothing; isPlaying from Play until Stop/Pause, or until a clip with a length ends (unless loop).</summary>
+	/// <summary>Plays nothing; isPlaying from Play until Stop, or until a clip with a length ends (unless loop).</summary>
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
-		public bool mute, loop, playOnAwake = true;
-		/// <summary>The last clip given to PlayOneShot.</summary>
-		public AudioClip lastOneShot;
-		bool m_Playing, m_Paused;
-		float m_StartTime, m_PausedAt;
+		public float volume = 1f;
+		public bool loop;
+		bool m_Playing;
+		float m_StartTime;
 
 		public bool isPlaying
 		{
-			get { return m_Playing && !m_Paused && (loop || clip == null || clip.length <= 0f || Time.time - m_StartTime < clip.length); }
+			get { return m_Playing && (loop || clip == null || clip.length <= 0f || Time.time - m_StartTime < clip.length); }
 		}
-		public void Play() { m_Playing = true; m_Paused = false; m_StartTime = Time.time; }
-		public void Stop() { m_Playing = m_Paused = false; }
-		public void Pause() { if (m_Playing && !m_Paused) { m_Paused = true; m_PausedAt = Time.time - m_StartTime; } }
-		public void UnPause() { if (m_Paused) { m_Paused = false; m_StartTime = Time.time - m_PausedAt; } }
-		public void PlayOneShot(AudioClip c, float volumeScale = 1f) { lastOneShot = c; }
+		public void Play() { m_Playing = true; m_StartTime = Time.time; }
+		public void Stop() { m_Playing = false; }
 	}
 
 	/// <summary>Global audio switches.</summary>

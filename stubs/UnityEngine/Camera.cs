@@ -1,12 +1,10 @@
-// Stand-in for UnityEngine.Camera: orthographic projection between screen and world.
+// Stand-in for UnityEngine.Camera: orthographic projection from screen to world.
 namespace UnityEngine
 {
 	/// <summary>Orthographic camera; Camera.main is the first active camera tagged "MainCamera", else any active camera.</summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public Color backgroundColor = Color.black;
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
@@ -31,12 +29,6 @@ namespace UnityEngine
 			Vector3 c = transform.position;
 			float h = orthographicSize, w = h * aspect;
 			return new Vector3(c.x + (p.x / Screen.width - 0.5f) * 2f * w, c.y + (p.y / Screen.height - 0.5f) * 2f * h, c.z + p.z);
-		}
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			Vector3 c = transform.position;
-			float h = orthographicSize, w = h * aspect;
-			return new Vector3(((p.x - c.x) / (2f * w) + 0.5f) * Screen.width, ((p.y - c.y) / (2f * h) + 0.5f) * Screen.height, p.z - c.z);
 		}
 	}
 }

@@ -15,14 +15,14 @@ namespace UnityEngine
 	/// </summary>
 	internal static class Cloner
 	{
-		internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? pos, Quaternion rot = default(Quaternion))
+		internal static Object Clone(Object original, Transform parent, bool worldSpace)
 		{
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			if (original is GameObject go) return CloneTree(go, parent, worldSpace, pos, rot, null);
+			if (original is GameObject go) return CloneTree(go, parent, worldSpace, null);
 			if (original is Component c)
 			{
 				Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-				CloneTree(c.gameObject, parent, worldSpace, pos, rot, map);
+				CloneTree(c.gameObject, parent, worldSpace, map);
 				return map[c];
 			}
 			Object copy = original.CloneShallow();
@@ -30,7 +30,7 @@ namespace UnityEngine
 			return copy;
 		}
 
-		static GameObject CloneTree(GameObject src, Transform parent, bool worldSpace, Vector3? pos, Quaternion rot, Dictionary<Object, Object> map)
+		static GameObject CloneTree(GameObject src, Transform parent, bool worldSpace, Dictionary<Object, Object> map)
 		{
 			map = map ?? new Dictionary<Object, Object>();
 			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
@@ -43,8 +43,7 @@ namespace UnityEngine
 			}
 			Transform t = root.transform;
 			if (parent != null) { t.m_Parent = parent; parent.m_Children.Add(t); }
-			if (pos.HasValue) { t.position = pos.Value; t.rotation = rot; }
-			else if (parent == null || worldSpace)
+			if (parent == null || worldSpace)
 			{
 				t.position = src.transform.position; t.rotation = src.transform.rotation;
 				if (parent == null) t.localScale = src.transform.lossyScale;

@@ -13,11 +13,8 @@ namespace UnityEngine
 			if (Host.EchoLogs) Console.WriteLine(line);
 		}
 		public static void Log(object message) { Write("", message); }
-		public static void Log(object message, Object context) { Write("", message); }
-		public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
 		public static void LogException(Exception exception) { Host.Exceptions.Add(exception); Write("Exception: ", exception); }
-		public static void Assert(bool condition, object message = null) { if (!condition) Write("Error: ", "Assertion failed " + message); }
 	}
 }

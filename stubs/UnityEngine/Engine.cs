@@ -15,12 +15,12 @@ namespace UnityEngine
 	/// </summary>
 	internal static class Engine
 	{
-		internal sealed class SceneData { public string name; public int buildIndex; public bool isLoaded = true; }
+		internal sealed class SceneData { public string name; }
 		sealed class InvokeEntry { public MonoBehaviour owner; public string name; public float time; public bool cancelled; }
 		internal enum Phase { None, Update, EndOfFrame }
 
 		internal static SceneData ActiveScene = new SceneData { name = "Main" };
-		internal static readonly SceneData DontDestroyScene = new SceneData { name = "DontDestroyOnLoad", buildIndex = -1 };
+		internal static readonly SceneData DontDestroyScene = new SceneData { name = "DontDestroyOnLoad" };
 		internal static readonly List<SceneData> LoadedScenes = new List<SceneData> { ActiveScene };
 		internal static bool InFrame;
 		internal static Phase CurrentPhase;
@@ -311,14 +311,13 @@ namespace UnityEngine
 		}
 
 		// ---- scenes ----
-		internal static void LoadScene(string name, int index, bool additive, Action build)
+		internal static void LoadScene(string name, bool additive, Action build)
 		{
-			SceneData scene = new SceneData { name = name, buildIndex = index };
+			SceneData scene = new SceneData { name = name };
 			if (!additive)
 			{
 				foreach (GameObject go in LiveObjects())
 					if (go.transform.m_Parent == null && !go.m_IsAsset && go.m_Scene != DontDestroyScene) DestroyNow(go);
-				foreach (SceneData s in LoadedScenes) s.isLoaded = false;
 				LoadedScenes.Clear();
 			}
 			LoadedScenes.Add(scene);

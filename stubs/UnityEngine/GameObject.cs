@@ -27,7 +27,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_Transform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_ActiveSelf; } }
 		public bool activeInHierarchy
 		{
@@ -37,7 +36,6 @@ namespace UnityEngine
 				return m_Transform.m_Parent == null || m_Transform.m_Parent.m_GameObject.activeInHierarchy;
 			}
 		}
-		public SceneManagement.Scene scene { get { return new SceneManagement.Scene(m_Transform.root.m_GameObject.m_Scene); } }
 
 		public void SetActive(bool value)
 		{
@@ -46,7 +44,6 @@ namespace UnityEngine
 			m_ActiveSelf = value;
 			if (activeInHierarchy != before) Engine.ActivationChanged(this, !before);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		// ---- components ----
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -85,12 +82,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls the named method (any visibility, no argument or one) on every script here (animation events).</summary>
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName, object value = null)
 		{
 			bool found = false;
 			foreach (Component c in m_Components.ToArray())
 				if (c is MonoBehaviour mb && !mb.m_Destroyed && Engine.CallByName(mb, methodName, value)) found = true;
-			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		public static GameObject Find(string name)
@@ -100,6 +97,4 @@ namespace UnityEngine
 			return null;
 		}
 	}
-
-	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 }

@@ -9,9 +9,9 @@ namespace UnityEngine
 	/// The host's part: what Unity's player loop and the device/OS would do. Tests and the example call it to run
 	/// frames (Step: Start, FixedUpdate at Time.fixedDeltaTime steps, Update, coroutines, Invoke, LateUpdate,
 	/// end-of-frame Destroy, WaitForEndOfFrame coroutines, then a scene load asked for during the frame), press
-	/// buttons and keys, move the mouse, size the screen, pause or quit the app, deliver Android audio-focus
-	/// changes, and register what the editor would have made: scenes (builders run by SceneManager.LoadScene),
-	/// prefabs and Resources objects. While paused or after Quit, Step runs no frame.
+	/// buttons and keys, size the screen, pause or quit the app, deliver Android audio-focus changes, and register what
+	/// the editor would have made: scenes (builders run by SceneManager.LoadScene), prefabs and Resources
+	/// objects. While paused or after Quit, Step runs no frame.
 	/// </summary>
 	public static class Host
 	{
@@ -27,7 +27,6 @@ namespace UnityEngine
 		public static bool IsPaused { get; private set; }
 		public static bool HasQuit { get; private set; }
 		internal static AndroidJavaProxy AudioFocusListener;
-		internal static readonly List<string> SceneNames = new List<string>();
 		internal static readonly Dictionary<string, Action> SceneBuilders = new Dictionary<string, Action>();
 		static float s_FixedAccum;
 
@@ -75,8 +74,6 @@ namespace UnityEngine
 
 		public static void SetButton(string name, bool down) { Input.Set("button:" + name, down); }
 		public static void SetKey(KeyCode key, bool down) { Input.Set(Input.Key(key), down); }
-		/// <summary>Moves the mouse (or the touch) and holds/releases mouse button 0.</summary>
-		public static void SetMouse(Vector3 pos, bool down) { Input.mousePosition = pos; Input.Set(Input.Key(KeyCode.Mouse0), down); }
 		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 		public static void SetSystemLanguage(SystemLanguage language) { Application.systemLanguage = language; }
 		public static void SetInternetReachability(NetworkReachability reachability) { Application.internetReachability = reachability; }
@@ -101,10 +98,9 @@ namespace UnityEngine
 		/// <summary>Android reports an audio-focus change (positive = gain, negative = loss) to the last listener registered with requestAudioFocus.</summary>
 		public static void DeliverAudioFocusChange(int focus) { AudioFocusListener?.Invoke("onAudioFocusChange", new object[] { focus }); }
 
-		/// <summary>Registers a scene for SceneManager.LoadScene (build index = registration order).</summary>
+		/// <summary>Registers a scene for SceneManager.LoadScene.</summary>
 		public static void RegisterScene(string name, Action build)
 		{
-			if (!SceneNames.Contains(name)) SceneNames.Add(name);
 			SceneBuilders[name] = build;
 		}
 
@@ -160,7 +156,6 @@ namespace UnityEngine
 			s_FixedAccum = 0f;
 			Logs.Clear();
 			Exceptions.Clear();
-			SceneNames.Clear();
 			SceneBuilders.Clear();
 		}
 	}

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Object: names, instance ids, Unity's null rules, Instantiate/Destroy/Find.
+// Stand-in for UnityEngine.Object: names, Unity's null rules, Instantiate/Destroy/Find.
 using System;
 using System.Collections.Generic;
 
@@ -15,7 +15,6 @@ namespace UnityEngine
 		public string name { get { return GetName(); } set { SetName(value); } }
 		internal virtual string GetName() { return m_Name; }
 		internal virtual void SetName(string value) { m_Name = value; }
-		public int GetInstanceID() { return m_Id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
@@ -25,14 +24,10 @@ namespace UnityEngine
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && m_Destroyed; }
 		public override int GetHashCode() { return m_Id; }
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, null); }
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Cloner.Clone(original, parent, worldPositionStays, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, true, position, rotation); }
+		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false); }
+		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Cloner.Clone(original, parent, worldPositionStays); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
 
 		internal Object CloneShallow()
 		{

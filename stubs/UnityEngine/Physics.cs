@@ -7,10 +7,6 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
-	/// <summary>Box collider: center and size.</summary>
-	public class BoxCollider : Collider
-	{
-		public Vector3 center;
-		public Vector3 size = Vector3.one;
-	}
+	/// <summary>Box collider.</summary>
+	public class BoxCollider : Collider { }
 }

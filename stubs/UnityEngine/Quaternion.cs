@@ -22,26 +22,6 @@ namespace UnityEngine
 		public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				// rotation matrix R = Ry * Rx * Rz; read the angles back from its entries
-				float m12 = 2 * (y * z - w * x), m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
-				float m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z), m00 = 1 - 2 * (y * y + z * z), m20 = 2 * (x * z - w * y);
-				if (Math.Abs(m12) < 0.999999)
-					return new Vector3(Deg(Math.Asin(-m12)), Deg(Math.Atan2(m02, m22)), Deg(Math.Atan2(m10, m11)));
-				return new Vector3(Deg(m12 < 0 ? Math.PI / 2 : -Math.PI / 2), Deg(Math.Atan2(-m20, m00)), 0);
-			}
-			set { this = Euler(value); }
-		}
-		static float Deg(double rad)
-		{
-			double d = rad * 180.0 / Math.PI % 360.0;
-			if (d < 0) d += 360.0;
-			return d > 359.9999 ? 0f : (float)(d + 0.0);
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
 			return new Quaternion(

@@ -1,10 +1,9 @@
 // Stand-in for UnityEngine's 2D rendering types: Renderer, SpriteRenderer, Sprite, Texture2D, TextMesh (state only).
 namespace UnityEngine
 {
-	/// <summary>Draws nothing; keeps enabled and sorting order.</summary>
+	/// <summary>Draws nothing; keeps the sorting order.</summary>
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public int sortingOrder;
 	}
 
@@ -13,7 +12,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX;
 	}
 
 	/// <summary>Image asset; blank placeholders are made by name (Host.CreateSprite, Resources JSON).</summary>
@@ -49,10 +47,9 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>3D text; keeps text and colour.</summary>
+	/// <summary>3D text; keeps the text.</summary>
 	public class TextMesh : Component
 	{
 		public string text = "";
-		public Color color = Color.white;
 	}
 }

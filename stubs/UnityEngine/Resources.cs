@@ -26,7 +26,6 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) { return (T)LoadAny(path, typeof(T)); }
 		public static Object Load(string path) { return LoadAny(path, typeof(Object)) as Object; }
-		public static Object Load(string path, Type systemTypeInstance) { return LoadAny(path, systemTypeInstance) as Object; }
 
 		static object LoadAny(string path, Type type)
 		{

@@ -12,8 +12,6 @@ namespace UnityEngine.SceneManagement
 		internal Engine.SceneData m_Data;
 		internal Scene(Engine.SceneData data) { m_Data = data; }
 		public string name { get { return m_Data?.name; } }
-		public int buildIndex { get { return m_Data == null ? -1 : m_Data.buildIndex; } }
-		public bool isLoaded { get { return m_Data != null && m_Data.isLoaded; } }
 	}
 
 	/// <summary>
@@ -30,7 +28,6 @@ namespace UnityEngine.SceneManagement
 
 		public static Scene GetActiveScene() { return new Scene(Engine.ActiveScene); }
 
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { LoadScene(Host.SceneNames[sceneBuildIndex], mode); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
 		{
 			if (Engine.InFrame) s_Pending.Add(new KeyValuePair<string, LoadSceneMode>(sceneName, mode));
@@ -51,7 +48,7 @@ namespace UnityEngine.SceneManagement
 		{
 			Action build;
 			Host.SceneBuilders.TryGetValue(name, out build);
-			Engine.LoadScene(name, Host.SceneNames.IndexOf(name), mode == LoadSceneMode.Additive, build);
+			Engine.LoadScene(name, mode == LoadSceneMode.Additive, build);
 			try { sceneLoaded?.Invoke(new Scene(Engine.LoadedScenes[Engine.LoadedScenes.Count - 1]), mode); }
 			catch (Exception e) { Debug.LogException(e); }
 		}

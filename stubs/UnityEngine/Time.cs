@@ -1,14 +1,13 @@
 // Stand-in for UnityEngine.Time: frame clock advanced by Host.Step.
 namespace UnityEngine
 {
-	/// <summary>Frame times; the host sets them each frame (Host.Step). realtimeSinceStartup is the host's unscaled clock.</summary>
+	/// <summary>Frame times; the host sets them each frame (Host.Step).</summary>
 	public static class Time
 	{
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
 		public static float unscaledTime { get; internal set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static int frameCount { get; internal set; }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 namespace UnityEngine
 {
 	/// <summary>Web request; a coroutine yielding it resumes once isDone. error is null on success.</summary>
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(2) };
 		readonly Task m_Task;
@@ -40,7 +40,6 @@ namespace UnityEngine
 		public string error { get { return m_Done ? m_Error : null; } }
 		public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-		public float progress { get { return m_Done ? 1f : 0f; } }
 		public Texture2D texture
 		{
 			get
@@ -49,6 +48,5 @@ namespace UnityEngine
 				return m_Texture;
 			}
 		}
-		public void Dispose() { }
 	}
 }

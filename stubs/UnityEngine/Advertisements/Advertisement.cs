@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine.Advertisements
 {
-	public enum ShowResult { Failed = 0, Skipped = 1, Finished = 2 }
+	public enum ShowResult { Failed = 0, Finished = 2 }
 
 	/// <summary>Options for Show: the result callback.</summary>
 	public class ShowOptions
