@@ -56,7 +56,11 @@ public static class TownScene
 		ContainerMapMenuLogic menu = null; BakerContainer baker = null; BlacksmithContainer smith = null;
 		MageContainer mage = null; HeroContainer hero = null; BackpackLogic pack = null;
 		Host.Build(() => {
-			new GameObject("GameManager").AddComponent<GameManager>().disableIntro = true;
+			GameManager gm = new GameObject("GameManager").AddComponent<GameManager>();
+			gm.disableIntro = true;
+			gm.playerSkillsPresets = Resources.Load<PlayerSkillsPresets>("PlayerSkillsPresets");
+			gm.itemsPresetsManager = Resources.Load<ItemsPresetsManager>("ItemsPresetsManager");
+			gm.chestRewardLogic = Resources.Load<ChestRewardLogic>("ChestRewardLogic");
 			GameObject root = new GameObject("UI Root");
 			root.AddComponent<UIPanel>();
 			Child(root, "PersistenceData").AddComponent<PersistenceData>();

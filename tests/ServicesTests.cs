@@ -200,10 +200,10 @@ public class ServicesTests : GameTest
 		Assert.Equal(1, GameService.ConnectRequests);
 		Assert.Empty(GameService.UnlockedAchievements);
 
-		GameService.ConnectForTest("Hunter");
+		GameService.ConnectForTest("Ranger");
 		AchievementsManager.TriggerAchievement(AchivementType.TryMultiplayer);
 
-		Assert.Equal("Hunter", data.SaveData.PlayerName);
+		Assert.Equal("Ranger", data.SaveData.PlayerName);
 		Assert.Equal(new[] { "TryMultiplayer" }, GameService.UnlockedAchievements);
 		Assert.Equal(1, GameService.ConnectRequests);
 	}
@@ -231,7 +231,7 @@ public class ServicesTests : GameTest
 		save.Statistics[(int)GameStatsType.ChestsOpened] = count;
 		save.UnlockedNotes = Enumerable.Range(0, count).ToList();
 		save.UnlockedHeroes = Enumerable.Range(0, count).ToList();
-		GameService.ConnectForTest("Hunter");
+		GameService.ConnectForTest("Ranger");
 
 		AchievementsManager.TriggerAchievement(type);
 
@@ -242,7 +242,7 @@ public class ServicesTests : GameTest
 	public void AchievementsOpenShowsTheListAndResetAllClearsIt()
 	{
 		Make<PersistenceData>();
-		GameService.ConnectForTest("Hunter");
+		GameService.ConnectForTest("Ranger");
 		AchievementsManager.TriggerAchievement(AchivementType.KillFirstBoss);
 
 		AchievementsManager.Instance.Open();
