@@ -16,7 +16,9 @@ public class BackpackLogic : MonoBehaviour {
 	public GameObject inventoryMagicSlot_1;
 	public GameObject inventoryMagicSlot_2;
 	public GameObject inventoryMagicSlot_3;
+	[System.NonSerialized]
 	public BackpackDragAndDropContainer[] ItemSlots;
+	[System.NonSerialized]
 	public BackpackDragAndDropContainer[] InventorySlots;
 
 	[System.NonSerialized]
@@ -36,12 +38,8 @@ public class BackpackLogic : MonoBehaviour {
 		}
 		wasInit = true;
 
-		if (ItemSlots == null || ItemSlots.Length == 0) {
-			ItemSlots = gameObject.GetComponentsInChildren<BackpackDragAndDropContainer> (true);
-		}
-		if (InventorySlots == null || InventorySlots.Length == 0) {
-			InventorySlots = inventoryContainer.GetComponentsInChildren<BackpackDragAndDropContainer> (true);
-		}
+		ItemSlots = gameObject.GetComponentsInChildren<BackpackDragAndDropContainer> (true);
+		InventorySlots = inventoryContainer.GetComponentsInChildren<BackpackDragAndDropContainer> (true);
 		SetSlots (ItemSlots, BackpackDragAndDropContainer.CONTAINER_TYPE.BACKPACK);
 		SetSlots (InventorySlots, BackpackDragAndDropContainer.CONTAINER_TYPE.INVENTORY);
 

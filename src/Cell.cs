@@ -36,8 +36,6 @@ public class Cell : MonoBehaviour
 	{
 		NONE,
 		BOMB,
-		LINE_H,
-		LINE_V,
 	}
 
 	public enum ENVIROTYPE

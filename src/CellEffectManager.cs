@@ -7,8 +7,8 @@ using UnityEngine;
 public class CellEffectManager : MonoBehaviourSingleton<CellEffectManager>
 {
 	/// <summary>
-	/// Adds an effect of type to cell and returns it. playAddEffect shows its appearance at once; turns is how
-	/// long a freeze lasts (-1 until removed). A freeze also marks the cell's square as a frozen place.
+	/// Adds an effect of type to cell, shows its appearance and returns it; it lasts until removed (every caller
+	/// passes playAddEffect true and turns -1). A freeze also marks the cell's square as a frozen place.
 	/// </summary>
 	public CellEffect AddEffect(CellEffectType type, Cell cell, bool playAddEffect, int turns)
 	{
@@ -17,11 +17,8 @@ public class CellEffectManager : MonoBehaviourSingleton<CellEffectManager>
 
 		switch (type) {
 		case CellEffectType.Freeze:
-			CellEffectFreeze freeze = go.AddComponent<CellEffectFreeze>();
-			freeze.turns = turns;
-			cell.freezeEffect = freeze;
+			effect = cell.freezeEffect = go.AddComponent<CellEffectFreeze>();
 			MonoBehaviourSingleton<GameLogic>.Instance.frozenPlaces.Add(new Vector2(cell.X, cell.Y));
-			effect = freeze;
 			break;
 		case CellEffectType.Berserk:
 			effect = cell.berserkEffect = go.AddComponent<CellEffectBerserk>();
@@ -42,8 +39,7 @@ public class CellEffectManager : MonoBehaviourSingleton<CellEffectManager>
 
 		effect.effectType = type;
 		effect.Init(cell);
-		if (playAddEffect)
-			effect.PlaAddEffect();
+		effect.PlaAddEffect();
 
 		return effect;
 	}

@@ -12,7 +12,6 @@ public class CellGameItem : MonoBehaviour
 	{
 		NONE = 0,
 		ITEM = 1,
-		KEY = 2,
 	}
 
 	public int itemId;

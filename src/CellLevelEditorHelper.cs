@@ -8,29 +8,23 @@ using System.Collections.Generic;
 public class CellLevelEditorHelper
 {
 	/// <summary>
-	/// Loads Resources/name as text and returns its fields indexed [column, row]. Blank lines are skipped; a
-	/// row shorter than the longest gets empty fields.
+	/// Loads Resources/name as text and returns its fields indexed [column, row]; blank lines are skipped.
 	/// </summary>
 	public static string[,] loadCSV(string name, string separator)
 	{
 		string text = Resources.Load<TextAsset>(name).text;
 
 		List<string[]> rows = new List<string[]>();
-		int columns = 0;
 		foreach (string line in text.Split('\n')) {
 			string row = line.TrimEnd('\r');
-			if (row.Trim().Length == 0)
-				continue;
-
-			string[] fields = row.Split(new string[] { separator }, StringSplitOptions.None);
-			columns = Mathf.Max(columns, fields.Length);
-			rows.Add(fields);
+			if (row.Trim().Length > 0)
+				rows.Add(row.Split(new string[] { separator }, StringSplitOptions.None));
 		}
 
-		string[,] result = new string[columns, rows.Count];
+		string[,] result = new string[rows[0].Length, rows.Count];
 		for (int y = 0; y < rows.Count; y++) {
-			for (int x = 0; x < columns; x++) {
-				result[x, y] = x < rows[y].Length ? rows[y][x] : "";
+			for (int x = 0; x < rows[y].Length; x++) {
+				result[x, y] = rows[y][x];
 			}
 		}
 		return result;

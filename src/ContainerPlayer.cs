@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Player panel of the hero room: portrait, name, level, gold and diamonds from the save.
+/// Player panel of the hero room: portrait and name from the save; level, gold and diamonds from
+/// PlayerLogic, which HeroContainer sets before it refreshes this panel.
 /// </summary>
 public class ContainerPlayer : MonoBehaviour {
 	public UI2DSprite playerPhoto;
@@ -10,17 +11,14 @@ public class ContainerPlayer : MonoBehaviour {
 	public UILabel labelMoney;
 	public UILabel labelDiamonds;
 
-	PlayerProfileSet profileSet;
-
 	public void UpdateContainerPlayer() {
-		if (profileSet == null) {
-			profileSet = Resources.Load<PlayerProfileSet>("SpriteSets/PlayerProfileSet");
-		}
+		PlayerProfileSet profileSet = Resources.Load<PlayerProfileSet>("SpriteSets/PlayerProfileSet");
 		SaveData save = MonoBehaviourSingleton<PersistenceData>.Instance.SaveData;
+		PlayerLogic player = MonoBehaviourSingleton<PlayerLogic>.Instance;
 		playerPhoto.sprite2D = profileSet.GetSpriteId(save.PlayerPortraitId, 2);
 		labelName.text = save.PlayerName;
-		labelLevel.text = save.PlyStats.Level.ToString();
-		labelMoney.text = save.PlyStats.StatsMoney.ToString();
-		labelDiamonds.text = save.PlyStats.StatsDiamonds.ToString();
+		labelLevel.text = player.level.ToString();
+		labelMoney.text = player.money.ToString();
+		labelDiamonds.text = player.diamonds.ToString();
 	}
 }

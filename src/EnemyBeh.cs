@@ -11,7 +11,6 @@ public class EnemyBeh : MonoBehaviour
 	/// An ENEMY_TYPE as an int.
 	/// </summary>
 	public int EnemyType;
-	public int size = 1;
 	public int live;
 	public int liveMax;
 	public bool IsPvP;
@@ -25,14 +24,21 @@ public class EnemyBeh : MonoBehaviour
 	public HealthbarItem bossHealthbar;
 
 	/// <summary>
-	/// Binds the enemy to its cell at full health, sizes it by EnemyType and gives the cell its level badge.
+	/// Cells on each side of the enemy's block, from EnemyType.
+	/// </summary>
+	public int size
+	{
+		get { return (int)Helpers.GetEnemySize((ENEMY_TYPE)EnemyType, 0f).x; }
+	}
+
+	/// <summary>
+	/// Binds the enemy to its cell at full health and gives the cell its level badge.
 	/// </summary>
 	public void Init(Cell cell, int id, int health)
 	{
 		this.cell = cell;
 		this.id = id;
 		cell.enemyBeh = this;
-		size = EnemyType + 1;
 		live = liveMax = health;
 
 		cell.Level = new GameObject("Level");

@@ -7,7 +7,6 @@ using UnityEngine;
 public class EnemyPreset {
 
 	public int id;
-	public string name;
 	public Cell.ENVIROTYPE enviroType;
 	public Sprite icon;
 	public int health;

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Enemy stats panel: icon, name, health, attack and armor of a preset. Opened for a live enemy it
-/// shows that enemy's current health, and opened from the board it holds board input until closed.
+/// Enemy stats panel of the bestiary: icon, name, health, attack and armor of a preset. Its one
+/// caller, the bestiary, opens it with no live enemy and not from the board (enemy null, fromBoard
+/// false).
 /// </summary>
 public class EnemyStatsContainer : MonoBehaviour {
 	public UI2DSprite enemyIcon;
@@ -11,27 +12,16 @@ public class EnemyStatsContainer : MonoBehaviour {
 	public UILabel labelAttack;
 	public UILabel labelArmor;
 
-	bool blocksBoard;
-
 	public void FillOpen(EnemyPreset preset, EnemyBeh enemy, bool fromBoard) {
 		enemyIcon.sprite2D = preset.icon;
 		labelName.text = Localization.Get("enemy_name_" + preset.id);
-		labelHealth.text = enemy != null ? enemy.live + "/" + enemy.liveMax : preset.health.ToString();
+		labelHealth.text = preset.health.ToString();
 		labelAttack.text = preset.attack.ToString();
 		labelArmor.text = preset.armor.ToString();
 		gameObject.SetActive(true);
-
-		blocksBoard = fromBoard;
-		if (blocksBoard) {
-			MonoBehaviourSingleton<InputController>.Instance.enabled = false;
-		}
 	}
 
 	public void Close() {
 		gameObject.SetActive(false);
-		if (blocksBoard) {
-			blocksBoard = false;
-			MonoBehaviourSingleton<InputController>.Instance.enabled = true;
-		}
 	}
 }

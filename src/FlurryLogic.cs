@@ -37,12 +37,10 @@ public class FlurryLogic : ASingleton<FlurryLogic>
 	}
 
 	/// <summary>
-	/// Logs the loaves used since the session began and starts counting a new session.
+	/// Logs the loaves used since the session began.
 	/// </summary>
 	public void LogBreadEndSession()
 	{
-		GameManager gameManager = ASingleton<GameManager>.Instance;
-		LogEvent("BreadEndSession", "breads=" + gameManager.breadsUsedInOneSession);
-		gameManager.breadsUsedInOneSession = 0;
+		LogEvent("BreadEndSession", "breads=" + ASingleton<GameManager>.Instance.breadsUsedInOneSession);
 	}
 }

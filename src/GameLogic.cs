@@ -77,10 +77,9 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 	public List<Vector2> frozenPlaces = new List<Vector2>();
 
 	/// <summary>
-	/// Special gems on the board at the last UpdateQuestsCheckAllSpecials, and how many have appeared in all.
+	/// Special gems on the board at the last UpdateQuestsCheckAllSpecials.
 	/// </summary>
 	public int questSpecialsCount;
-	public int questSpecialsCreated;
 
 	void Awake()
 	{
@@ -252,15 +251,11 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 	}
 
 	/// <summary>
-	/// Brings the camera onto the player: at once, or as an eased move after which it follows him again.
+	/// Puts the camera on the player at once; every caller asks for immediate.
 	/// </summary>
 	public void centerCamera(bool immediate)
 	{
-		Vector3 point = playerFollowPoint();
-		if (immediate)
-			CenterCam.transform.localPosition = point;
-		else
-			CenterCam.CustomMove(point, CenterCam.fallowSpeed, UpdatePlayerFollowPos);
+		CenterCam.transform.localPosition = playerFollowPoint();
 	}
 
 	/// <summary>
@@ -306,20 +301,16 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 	}
 
 	/// <summary>
-	/// Recounts the special gems on the board (quest Q_CheckAllSpecials). With countCreated, a rise in the
-	/// count is added to the specials created (quest Q_CreateSpecial); a shuffle passes false.
+	/// Recounts the special gems on the board (quest Q_CheckAllSpecials). The one caller, the tornado's
+	/// shuffle, passes false: the gems it moved are not newly created specials.
 	/// </summary>
-	public void UpdateQuestsCheckAllSpecials(bool countCreated)
+	public void UpdateQuestsCheckAllSpecials(bool created)
 	{
-		int count = 0;
+		questSpecialsCount = 0;
 		foreach (Cell c in BoardArr) {
 			if (c != null && c.powerEffect != null)
-				count++;
+				questSpecialsCount++;
 		}
-
-		if (countCreated && count > questSpecialsCount)
-			questSpecialsCreated += count - questSpecialsCount;
-		questSpecialsCount = count;
 	}
 
 	public bool IsOnlineGame()

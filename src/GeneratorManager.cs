@@ -29,8 +29,8 @@ public class GeneratorManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Blows the charged generators, or every generator when all is set. IsBlowing tells whether one blew;
-    /// it stays set until SetIsBlowing(false). With showZone the camera moves to the first blown zone.
+    /// Blows the charged generators and moves the camera to the first blown zone (both callers pass
+    /// showZone true, all false). IsBlowing tells whether one blew; it stays set until SetIsBlowing(false).
     /// </summary>
     public void BlowGenerators(bool showZone, bool all)
     {
@@ -39,7 +39,7 @@ public class GeneratorManager : MonoBehaviour
 
         foreach (GeneratorBeh generator in generators)
         {
-            if (!all && !generator.IsCharged())
+            if (!generator.IsCharged())
                 continue;
 
             ZoneInfo zone = zones.Find(z => z.id == generator.id);
@@ -65,12 +65,7 @@ public class GeneratorManager : MonoBehaviour
         if (shown == null)
             return;
 
-        Camera.main.GetComponent<CamareLogic>().Shake(3);
-
-        if (showZone)
-        {
-            Vector3 center = (Helpers.BoardToWorldPos(shown.topLeft) + Helpers.BoardToWorldPos(shown.bottomRight)) * 0.5f;
-            MonoBehaviourSingleton<CenterCamera>.Instance.CustomMove(center, 2f, null);
-        }
+        Vector3 center = (Helpers.BoardToWorldPos(shown.topLeft) + Helpers.BoardToWorldPos(shown.bottomRight)) * 0.5f;
+        MonoBehaviourSingleton<CenterCamera>.Instance.CustomMove(center, 2f, null);
     }
 }

@@ -1,10 +1,9 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Level window: the chosen level's number and its three quests (localized "quest_level_n" with a
+/// Level window: the chosen level's number and its three quests (localized "quest_<level>_<n>" with a
 /// done mark from the save), the play buttons and the close buttons. Loading a level's quests makes
-/// it GameManager's current dungeon; Play loads the Board scene.
+/// it GameManager's current dungeon.
 /// </summary>
 public class LevelSelectContainer : MonoBehaviour {
 	public UILabel labelLevel;
@@ -60,11 +59,5 @@ public class LevelSelectContainer : MonoBehaviour {
 	public void OnClose() {
 		gameObject.SetActive(false);
 		HardwareButtonService.RemoveListener(OnClose);
-	}
-
-	public void OnPlay() {
-		MonoBehaviourSingleton<SndManager>.Instance.PlayTapButton();
-		HardwareButtonService.RemoveListener(OnClose);
-		SceneManager.LoadScene("Board");
 	}
 }

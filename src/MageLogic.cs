@@ -6,16 +6,13 @@ using UnityEngine;
 /// </summary>
 public class MageLogic : MonoBehaviour {
 
-	public BackpackLogic backpackLogic;
 	public List<GameItem> activeItems = new List<GameItem> ();
 
 	/// <summary>
 	/// Rebuilds activeItems from the three magic slots, skipping empty ones.
 	/// </summary>
 	public void RefreshActiveItems () {
-		if (backpackLogic == null) {
-			backpackLogic = Holder.Instance.backpackLogic;
-		}
+		BackpackLogic backpackLogic = MonoBehaviourSingleton<Holder>.Instance.backpackLogic;
 		activeItems.Clear ();
 		AddActive (backpackLogic.GetInventoryMagicSlot_1 ());
 		AddActive (backpackLogic.GetInventoryMagicSlot_2 ());

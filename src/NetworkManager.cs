@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Duel matchmaking through Photon: connects, looks for a random open room (creating one for two
-/// when none is open) and, once the opponent is in, starts the duel on the Board scene. Stopping
+/// when none is open) and, joining a full room, starts the duel on the Board scene. Stopping
 /// the search leaves the room.
 /// </summary>
 public class NetworkManager : MonoBehaviour {
@@ -38,22 +38,14 @@ public class NetworkManager : MonoBehaviour {
 	}
 
 	public void OnJoinedRoom() {
-		CheckRoomFull();
-	}
-
-	public void OnPhotonPlayerConnected(PhotonPlayer player) {
-		CheckRoomFull();
-	}
-
-	public void OnLeftRoom() {
-		isSearching = false;
-	}
-
-	void CheckRoomFull() {
 		if (isSearching && PhotonNetwork.room.PlayerCount >= maxPlayers) {
 			isSearching = false;
 			AchievementsManager.TriggerAchievement(AchivementType.TryMultiplayer);
 			SceneManager.LoadScene("Board");
 		}
+	}
+
+	public void OnLeftRoom() {
+		isSearching = false;
 	}
 }

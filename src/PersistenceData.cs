@@ -1,76 +1,6 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 using UnityEngine;
-
-/// <summary>
-/// Player statistics kept in the save: level, gold, diamonds and their running totals, flags.
-/// </summary>
-[Serializable]
-public class PlyStats
-{
-	public int Level = 1;
-	public int StatsMoney;
-	public int StatsDiamonds;
-	public int DiamondsGetTotal;
-	public int DiamondsBuyTotal;
-	public int DiamondsSpentTotal;
-	public int InAppBuyTotal;
-	public bool IsSubscribe;
-	public bool FBPrize;
-	public int LastDayReward;
-	// Loaves held; one is spent to continue a level out of moves.
-	public int Bread = 5;
-	// 0 = not asked yet, 1 = pushes allowed, 2 = refused.
-	public int PushQuestion;
-}
-
-/// <summary>
-/// Item save data: item ids per slot (0 = empty) for backpack, inventory (0 weapon, 1 armor, 2-4 magic) and
-/// the blacksmith benches, plus the per-slot item and chest data.
-/// </summary>
-[Serializable]
-public class PlayerBackpack
-{
-	public int[] Backpack = new int[24];
-	public int[] Inventory = new int[5];
-	public int[] Blacksmith = new int[12];
-	public int[] BlacksmithUpgrade = new int[2];
-	public List<ItemData> itemsData = new List<ItemData>();
-	public List<ChestData> chestsData = new List<ChestData>();
-}
-
-/// <summary>
-/// Progress of one dungeon: its three quests (stars) and the three star chests collected.
-/// </summary>
-[Serializable]
-public class DungeonProgress
-{
-	public int id;
-	public bool[] quests = new bool[3];
-	public bool[] rewards = new bool[3];
-}
-
-/// <summary>
-/// Everything written to the save file.
-/// </summary>
-[Serializable]
-public class SaveData
-{
-	public PlyStats PlyStats = new PlyStats();
-	public PlayerBackpack PlyPack = new PlayerBackpack();
-	public int PlayerPortraitId;
-	public string PlayerName = "Player";
-	public bool Music = true;
-	public List<PushNotificationEntry> RegisteredPushes = new List<PushNotificationEntry>();
-	public List<int> Tutorials = new List<int>();
-	public List<int> UnlockedHeroes = new List<int> { 0 };
-	public List<int> UnlockedMonsters = new List<int>();
-	public List<int> UnlockedNotes = new List<int>();
-	public List<DungeonProgress> Dungeons = new List<DungeonProgress>();
-	public int[] Statistics = new int[(int)GameStatsType.Count];
-}
 
 /// <summary>
 /// Holds the player's save, reads it back from the persistent data path on Awake and writes it as JSON on Save
@@ -142,15 +72,15 @@ public class PersistenceData : MonoBehaviourSingleton<PersistenceData>
 		return SaveData.UnlockedHeroes.Contains(heroId);
 	}
 
+	/// <summary>
+	/// Unlocks the hero and saves; the tavern, the one caller, passes unlocked and save true.
+	/// </summary>
 	public void SetHeroUnlocked(int heroId, bool unlocked, bool save)
 	{
-		SaveData.UnlockedHeroes.Remove(heroId);
-		if (unlocked) {
+		if (!IsHeroUnlocked(heroId)) {
 			SaveData.UnlockedHeroes.Add(heroId);
 		}
-		if (save) {
-			Save();
-		}
+		Save();
 	}
 
 	public int GetHeroUnlockedCount()

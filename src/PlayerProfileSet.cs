@@ -1,22 +1,18 @@
 using UnityEngine;
 
 /// <summary>
-/// Hero portraits by hero id in three sizes. Loaded from Resources/SpriteSets/PlayerProfileSet.
+/// Hero portraits by hero id in two sizes. Loaded from Resources/SpriteSets/PlayerProfileSet.
 /// </summary>
 [CreateAssetMenu]
 public class PlayerProfileSet : ScriptableObject {
 
-	public Sprite[] spritesSmall;
 	public Sprite[] spritesMedium;
 	public Sprite[] spritesBig;
 
 	/// <summary>
-	/// size 0 small, 1 medium, 2 big.
+	/// size 1 medium, 2 big.
 	/// </summary>
 	public Sprite GetSpriteId (int id, int size) {
-		if (size == 0) {
-			return spritesSmall [id];
-		}
 		if (size == 1) {
 			return spritesMedium [id];
 		}

@@ -17,12 +17,12 @@ public class TutorialBase : MonoBehaviour {
 		return MonoBehaviourSingleton<PersistenceData>.Instance.GetTutorial(tutorialId);
 	}
 
-	public virtual void StartTutorial() {
+	public void StartTutorial() {
 		isWorking = true;
 		gameObject.SetActive(true);
 	}
 
-	public virtual void CompleteTutorial() {
+	public void CompleteTutorial() {
 		isWorking = false;
 		gameObject.SetActive(false);
 		MonoBehaviourSingleton<PersistenceData>.Instance.SetTutorial(tutorialId, true);

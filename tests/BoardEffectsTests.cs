@@ -25,6 +25,12 @@ public class BoardEffectsTests : GameTest
 		return game.BoardArr[x, y].freezeEffect != null;
 	}
 
+	static void AssertCameraOnPlayer()
+	{
+		Vector3 player = PlayerLogic.Instance.playerCell.transform.position;
+		Assert.True(Vector2.Distance(Camera.main.transform.position, player - new Vector3(CamareLogic.OffsetCamX, 0, 0)) < 0.01f);
+	}
+
 	static void RunUntilIdle(GameLogic game)
 	{
 		for (int i = 0; i < 1200 && game.State != GameLogic.STATE.ST_DONOTHING; i++)
@@ -102,7 +108,7 @@ public class BoardEffectsTests : GameTest
 		Assert.True(w.IsEnviroBreak(Cell.ENVIROTYPE.E_ICE));
 		game.State = GameLogic.STATE.ST_BLOWING;
 		w.DoBreak(Cell.ENVIROTYPE.E_ICE);
-		Assert.False(MonoBehaviourSingleton<InputController>.Instance.enabled);
+		Assert.False(InputController.Instance.enabled);
 
 		var bands = new (string name, int x, int y)[] { ("N", 5, 0), ("W", 15, 5), ("S", 5, 15), ("E", 0, 5) };
 		var order = new List<(string, Vector2)>();
@@ -114,9 +120,9 @@ public class BoardEffectsTests : GameTest
 					order.Add((b.name, new Vector2(Mathf.Round(cam.position.x), Mathf.Round(cam.position.y))));
 		}
 		Assert.Equal(new[] { ("N", new Vector2(26, 1)), ("W", new Vector2(47, -15)), ("S", new Vector2(28, -35)), ("E", new Vector2(28, -35)) }, order);
-		Assert.True(MonoBehaviourSingleton<InputController>.Instance.enabled);
+		Assert.True(InputController.Instance.enabled);
 		Assert.Equal(GameLogic.STATE.ST_DONOTHING, game.State);
-		Vector3 player = MonoBehaviourSingleton<PlayerLogic>.Instance.playerCell.transform.position;
+		Vector3 player = PlayerLogic.Instance.playerCell.transform.position;
 		Assert.True(Vector2.Distance(cam.position, player) < 0.1f);
 		Assert.False(Frozen(game, 5, 1));
 		Assert.Empty(Host.Exceptions);
@@ -157,7 +163,7 @@ public class BoardEffectsTests : GameTest
 	{
 		GameLogic game = BoardScene.Build();
 		Cell cell = game.BoardArr[5, 5];
-		CellEffect fx = MonoBehaviourSingleton<CellEffectManager>.Instance.AddEffect(CellEffectType.Freeze, cell, true, -1);
+		CellEffect fx = CellEffectManager.Instance.AddEffect(CellEffectType.Freeze, cell, true, -1);
 		Assert.Same(fx, cell.freezeEffect);
 		Assert.Same(cell.transform, fx.transform.parent);
 		Assert.Contains(new Vector2(5, 5), game.frozenPlaces);
@@ -281,8 +287,7 @@ public class BoardEffectsTests : GameTest
 		Assert.Equal(1, done);
 		Assert.Equal(logic.usedSize, Camera.main.orthographicSize);
 		Assert.Equal(1f, logic.enterNormalProperties.bscEffect.brightness);
-		Vector3 player = MonoBehaviourSingleton<PlayerLogic>.Instance.playerCell.transform.position;
-		Assert.True(Vector2.Distance(Camera.main.transform.position, player - new Vector3(CamareLogic.OffsetCamX, 0, 0)) < 0.01f);
+		AssertCameraOnPlayer();
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -329,8 +334,7 @@ public class BoardEffectsTests : GameTest
 
 		Host.Run(id == 62 ? 8.5f : 3f);
 		Assert.Equal(1, done);
-		Vector3 player = MonoBehaviourSingleton<PlayerLogic>.Instance.playerCell.transform.position;
-		Assert.True(Vector2.Distance(Camera.main.transform.position, player - new Vector3(CamareLogic.OffsetCamX, 0, 0)) < 0.01f);
+		AssertCameraOnPlayer();
 		Assert.Equal(order, boss.cell.SpriteRen.sortingOrder);
 		Assert.Equal(Vector3.one, boss.transform.localScale);
 		Assert.Equal(logic.usedSize, Camera.main.orthographicSize);
@@ -362,7 +366,7 @@ public class BoardEffectsTests : GameTest
 		game.State = GameLogic.STATE.ST_BLOWING;
 
 		PhotonNetwork.DeliverEvent(NetworkGameLogic.EV_MOVE, new[] { 7, 3, 7, 4 }, 2);
-		Assert.False(MonoBehaviourSingleton<InputController>.Instance.enabled);
+		Assert.False(InputController.Instance.enabled);
 		Assert.True(game.menuPvP.opponentTour.activeSelf);
 		Host.Step();
 		Assert.InRange(ghost.transform.position.x, 6.05f, 6.5f);
@@ -378,7 +382,7 @@ public class BoardEffectsTests : GameTest
 		Assert.Equal(new Vector3(7, -4, 0), ghost.transform.position);
 		Assert.Equal(NetworkGameLogic.STATE_GAME.S_PLAYING, net.State);
 		Assert.True(game.menuPvP.myTour.activeSelf);
-		Assert.True(MonoBehaviourSingleton<InputController>.Instance.enabled);
+		Assert.True(InputController.Instance.enabled);
 		Assert.Equal(GameLogic.STATE.ST_DONOTHING, game.State);
 		Assert.Empty(Host.Exceptions);
 	}
@@ -390,7 +394,7 @@ public class BoardEffectsTests : GameTest
 		Cell ghost = game.BoardArr[6, 3];
 		Duel(game, ghost.enemyBeh);
 		OpponentBeh beh = ghost.GetComponent<OpponentBeh>();
-		CellEffectManager fx = MonoBehaviourSingleton<CellEffectManager>.Instance;
+		CellEffectManager fx = CellEffectManager.Instance;
 		fx.AddEffect(CellEffectType.Berserk, ghost, true, -1);
 		fx.AddEffect(CellEffectType.LifeDrain, ghost, true, -1);
 		beh.AddAnimTurn("BK", 1);
@@ -525,7 +529,7 @@ public class BoardEffectsTests : GameTest
 	{
 		HealthbarManager hm = Healthbars();
 		Make<GameLogic>().networkGame = Make<NetworkGameLogic>();
-		MonoBehaviourSingleton<GameLogic>.Instance.networkGame.OpponentName = "Zed";
+		GameLogic.Instance.networkGame.OpponentName = "Zed";
 		EnemyBeh boss = Boss(1, 10, 10), rival = Boss(2, 5, 20);
 		rival.IsPvP = true;
 		hm.AddBossHealthBar(boss);

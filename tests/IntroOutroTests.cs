@@ -3,24 +3,25 @@ using SA.Common.Pattern;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TownSetup;
 
 public class IntroOutroTests : GameTest
 {
-	TownSetup.Town town;
+	Town town;
 
 	/// <summary>The Town core with the intro manager (fader, animated camera, subtitle label) and the intro scene
 	/// prefabs it loads from Resources/IntroScenes.</summary>
 	IntroScenesManager Intro(params int[] scenes)
 	{
 		IntroScenesManager intro = null;
-		town = TownSetup.Build(more: t => {
-			intro = TownSetup.Child(t.root, "Intro").AddComponent<IntroScenesManager>();
-			intro.faderTweenAlpha = TownSetup.Child(intro.gameObject, "Fader").AddComponent<TweenAlpha>();
+		town = Build(more: t => {
+			intro = Child(t.root, "Intro").AddComponent<IntroScenesManager>();
+			intro.faderTweenAlpha = Child(intro.gameObject, "Fader").AddComponent<TweenAlpha>();
 			intro.faderTweenAlpha.gameObject.AddComponent<SpriteRenderer>();
 			intro.cam = Make<Camera>("Camera");
 			intro.cam.gameObject.AddComponent<Animator>();
 			intro.cam.gameObject.AddComponent<IntroCameraAnim>();
-			intro.TxtIntro = TownSetup.Child(t.root, "TxtIntro").AddComponent<UILabel>();
+			intro.TxtIntro = Child(t.root, "TxtIntro").AddComponent<UILabel>();
 			intro.scenesToLoad.AddRange(scenes);
 		});
 		foreach (int i in scenes)

@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TownSetup;
 
 public class ServicesTests : GameTest
 {
@@ -19,7 +20,7 @@ public class ServicesTests : GameTest
 		SndManager snd = Make<SndManager>();
 		snd.tapButton = snd.gameObject.AddComponent<AudioSource>();
 		holder = Make<Holder>();
-		holder.containerPopupMsg = TownSetup.Child(holder.gameObject, "PopupMsg").AddComponent<ContainerPopupMsg>();
+		holder.containerPopupMsg = Child(holder.gameObject, "PopupMsg").AddComponent<ContainerPopupMsg>();
 		holder.containerPopupMsg.labelMsg = holder.containerPopupMsg.gameObject.AddComponent<UILabel>();
 		holder.containerPopupMsg.gameObject.SetActive(false);
 		return data;
@@ -35,7 +36,7 @@ public class ServicesTests : GameTest
 	{
 		ShopDiamondsPopup shop = Make<ShopDiamondsPopup>();
 		foreach (FieldInfo f in typeof(ShopDiamondsPopup).GetFields().Where(f => f.FieldType == typeof(UILabel)))
-			f.SetValue(shop, TownSetup.Child(shop.gameObject, f.Name).AddComponent<UILabel>());
+			f.SetValue(shop, Child(shop.gameObject, f.Name).AddComponent<UILabel>());
 		shop.labelPrice_2.text = "?";
 		shop.gameObject.SetActive(false);
 		shop.Open(() => done.Add("done"));
@@ -71,9 +72,9 @@ public class ServicesTests : GameTest
 		ShopDiamondContainer page = Make<ShopDiamondContainer>();
 		BuyDiamonds[] packs = new BuyDiamonds[2];
 		for (int i = 0; i < 2; i++) {
-			packs[i] = TownSetup.Child(page.gameObject, "Pack" + i).AddComponent<BuyDiamonds>();
+			packs[i] = Child(page.gameObject, "Pack" + i).AddComponent<BuyDiamonds>();
 			packs[i].labelDiamonds = packs[i].gameObject.AddComponent<UILabel>();
-			packs[i].labelPrice = TownSetup.Child(packs[i].gameObject, "Price").AddComponent<UILabel>();
+			packs[i].labelPrice = Child(packs[i].gameObject, "Price").AddComponent<UILabel>();
 		}
 		packs[0].ProductType = IAPurchase.IAP_TYPE.IAP_MEDIUMPACK;
 		packs[1].ProductType = IAPurchase.IAP_TYPE.IAP_XXLPACK;
@@ -149,12 +150,12 @@ public class ServicesTests : GameTest
 		PersistenceData data = Core(out _);
 		ConnectStore(DeclarationsIAP.IAP_SUBSCRIPTION, DeclarationsIAP.IAP_MEDIUMPACK_VIP);
 		ShopDiamondContainer page = Make<ShopDiamondContainer>();
-		BuyDiamonds sub = TownSetup.Child(page.gameObject, "Sub").AddComponent<BuyDiamonds>();
-		BuyDiamonds medium = TownSetup.Child(page.gameObject, "Medium").AddComponent<BuyDiamonds>();
+		BuyDiamonds sub = Child(page.gameObject, "Sub").AddComponent<BuyDiamonds>();
+		BuyDiamonds medium = Child(page.gameObject, "Medium").AddComponent<BuyDiamonds>();
 		foreach (BuyDiamonds b in new[] { sub, medium })
 			b.labelPrice = b.gameObject.AddComponent<UILabel>();
 		sub.ProductType = IAPurchase.IAP_TYPE.IAP_SUBSCRIPTION;
-		sub.SubToggle = TownSetup.Child(sub.gameObject, "Vip");
+		sub.SubToggle = Child(sub.gameObject, "Vip");
 		sub.SubToggle.SetActive(false);
 		sub.DiamondContainer = page;
 		medium.ProductType = IAPurchase.IAP_TYPE.IAP_MEDIUMPACK;
@@ -258,10 +259,10 @@ public class ServicesTests : GameTest
 	{
 		Host.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
 		Core(out Holder holder);
-		TutorialBase tutorial = TownSetup.Child(holder.gameObject, "Tutorial_GameplayPlay").AddComponent<TutorialBase>();
+		TutorialBase tutorial = Child(holder.gameObject, "Tutorial_GameplayPlay").AddComponent<TutorialBase>();
 		tutorial.tutorialId = 4;
 		holder.tutorials = new[] { tutorial };
-		panel = TownSetup.Child(holder.gameObject, "BrinenexGamesPanel").AddComponent<BrinenexAd>();
+		panel = Child(holder.gameObject, "BrinenexGamesPanel").AddComponent<BrinenexAd>();
 		panel.adImage = panel.gameObject.AddComponent<UI2DSprite>();
 		panel.gameObject.SetActive(false);
 		AdsManager ads = null;
@@ -451,7 +452,7 @@ public class ServicesTests : GameTest
 		Host.RegisterScene("Town", () => {
 			Make<PersistenceData>();
 			Make<IntroScenesManager>();
-			popup = TownSetup.Child(Make<Holder>().gameObject, "OpenChestPushPopup").AddComponent<PushChestPopup>();
+			popup = Child(Make<Holder>().gameObject, "OpenChestPushPopup").AddComponent<PushChestPopup>();
 			popup.gameObject.SetActive(false);
 		});
 		SceneManager.LoadScene("Town");

@@ -1,15 +1,24 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 using CT = BackpackDragAndDropContainer.CONTAINER_TYPE;
+using static TownSetup;
 
 public class TownTests : GameTest
 {
 	const int Sword = 100010001, Dagger = 100010002, Fireball = 300000001;
 
-	static GameObject Child(GameObject parent, string name) { return TownSetup.Child(parent, name); }
+	/// <summary>The Town core with one room (or other part) made by `make` inside its build.</summary>
+	static (Town, T) With<T>(Func<Town, T> make, int backpackSlots = 4) where T : class
+	{
+		T made = null;
+		Town t = Build(backpackSlots, town => made = make(town));
+		return (t, made);
+	}
 
-	static T Room<T>(TownSetup.Town t, params string[] lines) where T : TownRoomBaseContainer
+	static T Room<T>(Town t, params string[] lines) where T : TownRoomBaseContainer
 	{
 		T room = Child(t.root, typeof(T).Name).AddComponent<T>();
 		room.buttonsContainer = Child(room.gameObject, "Buttons");
@@ -35,7 +44,7 @@ public class TownTests : GameTest
 		return cloud;
 	}
 
-	static BakerContainer Baker(TownSetup.Town t)
+	static BakerContainer Baker(Town t)
 	{
 		BakerContainer baker = Room<BakerContainer>(t, "Fresh bread!", "Come again.");
 		baker.tweenPos = Character(baker.gameObject);
@@ -48,7 +57,7 @@ public class TownTests : GameTest
 		return baker;
 	}
 
-	static BlacksmithContainer Smith(TownSetup.Town t)
+	static BlacksmithContainer Smith(Town t)
 	{
 		BlacksmithContainer smith = Room<BlacksmithContainer>(t);
 		smith.tweenPos = Character(smith.gameObject);
@@ -65,7 +74,7 @@ public class TownTests : GameTest
 		return smith;
 	}
 
-	static HeroContainer Hero(TownSetup.Town t)
+	static HeroContainer Hero(Town t)
 	{
 		Child(t.root, "Player").AddComponent<PlayerLogic>();
 		HeroContainer hero = Room<HeroContainer>(t);
@@ -83,7 +92,7 @@ public class TownTests : GameTest
 		return hero;
 	}
 
-	static MageContainer Mage(TownSetup.Town t, HeroContainer hero)
+	static MageContainer Mage(Town t, HeroContainer hero)
 	{
 		MageContainer mage = Room<MageContainer>(t, "Magic!");
 		mage.tweenPos = Character(mage.gameObject);
@@ -122,10 +131,26 @@ public class TownTests : GameTest
 	}
 
 	[Fact]
+	public void TownStartBuildsTheRoomsAndPrintsWhatTheirClicksDid()
+	{
+		string dir = Host.PersistentDataPath;
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try { TownScene.Run(); }
+		finally { Console.SetOut(console); Host.PersistentDataPath = dir; }
+		string printed = output.ToString();
+
+		Assert.Contains("social page clicked twice: diamonds 20", printed);
+		Assert.Contains("upgraded dagger -> backpack slot 1, item 100010002 level 1, bench empty True", printed);
+		Assert.Contains("Magic Fireball\", back key -> slot under Inventory", printed);
+		Assert.EndsWith("Errors in scripts: 0" + Environment.NewLine, printed);
+	}
+
+	[Fact]
 	public void RoomOpensAndItsFirstDialogPagesInTheSharedTalkBoxAndClosesOnTheLastElement()
 	{
-		TownRoomBaseContainer room = null;
-		TownSetup.Town t = TownSetup.Build(more: town => room = Room<TownRoomBaseContainer>(town, "one", "two"));
+		var (t, room) = With(town => Room<TownRoomBaseContainer>(town, "one", "two"));
 		room.gameObject.SetActive(false);
 		room.buttonsContainer.SetActive(false);
 
@@ -149,7 +174,7 @@ public class TownTests : GameTest
 	[Fact]
 	public void HideWindowCallsBackWhileTheBoxIsStillOpen()
 	{
-		DialogBox box = TownSetup.Build().talk;
+		DialogBox box = Build().talk;
 		bool openDuringCallback = false;
 		box.Open("plain", () => openDuringCallback = box.gameObject.activeSelf);
 		Assert.False(box.btnDialog.gameObject.activeSelf);
@@ -162,8 +187,7 @@ public class TownTests : GameTest
 	[Fact]
 	public void RoomWithoutDialogsLogsAndStaysAsItIs()
 	{
-		TownRoomBaseContainer room = null;
-		TownSetup.Town t = TownSetup.Build(more: town => room = Room<TownRoomBaseContainer>(town));
+		var (t, room) = With(town => Room<TownRoomBaseContainer>(town));
 
 		room.OnShowTalk();
 		Assert.Contains(Host.Logs, l => l.Contains("No dialogs to show in"));
@@ -176,8 +200,7 @@ public class TownTests : GameTest
 	[InlineData(true, true)]
 	public void BakerOpensAtRestWithLoafsClosedBakeButtonForNonSubscribersAndPrizeUntilClaimed(bool subscriber, bool prizeClaimed)
 	{
-		BakerContainer baker = null;
-		TownSetup.Town t = TownSetup.Build(more: town => baker = Baker(town));
+		var (t, baker) = With(Baker);
 		t.data.SaveData.PlyStats.IsSubscribe = subscriber;
 		t.data.SaveData.PlyStats.FBPrize = prizeClaimed;
 		baker.tweenPos.transform.localPosition = new Vector3(-300, 0, 0);
@@ -194,8 +217,7 @@ public class TownTests : GameTest
 	[Fact]
 	public void SocialPrizeIsGrantedOnceSavedAndLoggedWhileThePageOpensEachTime()
 	{
-		BakerContainer baker = null;
-		TownSetup.Town t = TownSetup.Build(more: town => baker = Baker(town));
+		var (t, baker) = With(Baker);
 		baker.OpenContainer();
 
 		baker.OnFBClick();
@@ -214,8 +236,7 @@ public class TownTests : GameTest
 	[Fact]
 	public void BakePanelOpensAndTheLastBackListenerClosesItFirst()
 	{
-		BakerContainer baker = null;
-		TownSetup.Town t = TownSetup.Build(more: town => baker = Baker(town));
+		var (t, baker) = With(Baker);
 		t.data.SaveData.PlyStats.Bread = 7;
 		baker.OpenContainer();
 
@@ -245,8 +266,7 @@ public class TownTests : GameTest
 	public void BakerSlidesBetweenTheScreenAndDialogLeftSidesAndBackWhenTheDialogCloses()
 	{
 		Host.SetScreen(1000, 600);
-		BakerContainer baker = null;
-		TownSetup.Town t = TownSetup.Build(more: town => baker = Baker(town));
+		var (t, baker) = With(Baker);
 		baker.OpenContainer();
 
 		baker.OnShowTalk();
@@ -264,8 +284,7 @@ public class TownTests : GameTest
 	[Fact]
 	public void BlacksmithOpensPanelsWithBackpackAndInventoryPlacedByAspect()
 	{
-		BlacksmithContainer smith = null;
-		TownSetup.Build(more: town => smith = Smith(town));
+		var (_, smith) = With(Smith);
 		smith.OpenContainer();
 		Assert.Equal(new Vector3(-26.7f, 19.2f, 0f), smith.containerBackpack.transform.localPosition);
 		Assert.Equal(new Vector3(-206f, 17f, 0f), smith.containerInventory.transform.localPosition);
@@ -287,8 +306,7 @@ public class TownTests : GameTest
 	[InlineData(1, false)]
 	public void UpgradeMovesALevelHigherCopyToAFreeBackpackSlotUnlessTheBackpackIsFull(int backpackSlots, bool upgraded)
 	{
-		BlacksmithContainer smith = null;
-		TownSetup.Town t = TownSetup.Build(backpackSlots, town => smith = Smith(town));
+		var (t, smith) = With(Smith, backpackSlots);
 		PlayerBackpack pack = t.data.SaveData.PlyPack;
 		pack.Backpack[0] = Sword;
 		pack.BlacksmithUpgrade[0] = Dagger;
@@ -319,8 +337,7 @@ public class TownTests : GameTest
 	[Fact]
 	public void BlacksmithSlotsLoadWithTheirItemDataAndSaveBackMovedItemsAndEmptySlots()
 	{
-		BlacksmithContainer smith = null;
-		TownSetup.Town t = TownSetup.Build(more: town => smith = Smith(town));
+		var (t, smith) = With(Smith);
 		PlayerBackpack pack = t.data.SaveData.PlyPack;
 		pack.Blacksmith[1] = Sword;
 		pack.itemsData.Add(new ItemData(Sword, 1, 4, CT.BLACKSMITH));
@@ -343,8 +360,7 @@ public class TownTests : GameTest
 	[Fact]
 	public void MageShopMovesMagicSlotsUnderPlaceholdersTracksNamesAndBackPutsThemBack()
 	{
-		MageContainer mage = null;
-		TownSetup.Town t = TownSetup.Build(more: town => mage = Mage(town, Hero(town)));
+		var (t, mage) = With(town => Mage(town, Hero(town)));
 		t.data.SaveData.PlyPack.Inventory[2] = Fireball;
 		Host.Step();
 		BackpackMageSlots slots = mage.backpackMageSlots;
@@ -375,8 +391,7 @@ public class TownTests : GameTest
 	public void HeroRoomOpensWithStatsMagicSlotsBackAspectPlacesAndPlayerPanelAndTogglesClosed()
 	{
 		Host.SetScreen(1024, 768);
-		HeroContainer hero = null;
-		TownSetup.Town t = TownSetup.Build(more: town => hero = Hero(town));
+		var (t, hero) = With(Hero);
 		PlyStats stats = t.data.SaveData.PlyStats;
 		(stats.Level, stats.StatsMoney, stats.StatsDiamonds, t.data.SaveData.PlayerName) = (3, 50, 7, "Ann");
 		Host.Step();

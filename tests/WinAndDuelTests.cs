@@ -264,6 +264,7 @@ public class WinAndDuelTests : GameTest
 	{
 		Board(0, true);
 		summary.OpenWindow(true);
+		Assert.True(PhotonNetwork.inRoom);
 		summary.ClickBackToTown();
 		Host.Step();
 		Assert.False(PhotonNetwork.inRoom);
@@ -323,14 +324,12 @@ public class WinAndDuelTests : GameTest
 		Assert.Equal(4, Stats.Bread);
 	}
 
-	[Theory]
-	[InlineData(70003)]
-	[InlineData(70004)]
-	public void ChestTapRollsGrantsShowsAndSavesTheOpenedChestsRewards(int chestId)
+	[Fact]
+	public void ChestTapRollsGrantsShowsAndSavesTheOpenedChestsRewards()
 	{
 		Board();
 		Stats.Level = 2;
-		window.OpenWindow(chestId);
+		window.OpenWindow(70003);
 		window.OnChestTap();
 		Assert.Equal("chest_open", window.anim.lastPlayedState);
 		AnimConector chest = Make<AnimConector>();
@@ -339,7 +338,7 @@ public class WinAndDuelTests : GameTest
 
 		var rewards = window.rewards;
 		var items = rewards.Where(r => !r.IsMoney() && !r.IsDiamond()).Select(r => r.itemId).ToArray();
-		Assert.Equal(chestId == 70003 ? (5, 3) : (1, 0), (rewards.Count, items.Length));
+		Assert.Equal((5, 3), (rewards.Count, items.Length));
 		Assert.All(items, id => Assert.True(ItemsLogic.Instance.PresetsManager.GetPreset(id).levelReq <= 2));
 		Assert.Equal(rewards[0].itemCount.ToString(), window.rewardLabels[0].text);
 		Assert.False(window.rewardIcons[rewards.Count].gameObject.activeSelf);

@@ -1,11 +1,10 @@
 // Stands in for NGUI's EventDelegate: a callback named by target script and method name.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// Calls methodName (public or not, no arguments) on target. A oneShot delegate is removed from its
-/// list after it ran.
+/// Calls methodName (public or not, no arguments; exceptions logged) on target. A oneShot delegate is
+/// removed from its list after it ran.
 /// </summary>
 [System.Serializable]
 public class EventDelegate
@@ -26,14 +25,9 @@ public class EventDelegate
 	public bool Execute()
 	{
 		if (target == null) return false;
-		MethodInfo m = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
-		if (m == null)
-		{
-			Debug.LogError("EventDelegate: " + target.GetType().Name + " has no method " + methodName);
-			return false;
-		}
-		m.Invoke(target, null);
-		return true;
+		if (Engine.TryCall(target, methodName, out _)) return true;
+		Debug.LogError("EventDelegate: " + target.GetType().Name + " has no method " + methodName);
+		return false;
 	}
 
 	/// <summary>

@@ -46,7 +46,7 @@ public static class Localization
 
 	static void Load()
 	{
-		if (mTexts != null && mTexts.Count > 0) return;
+		if (mTexts != null) return;
 		mLanguages = new string[0];
 		mTexts = new Dictionary<string, string[]>();
 		TextAsset asset = Resources.Load<TextAsset>("Localization");

@@ -7,18 +7,17 @@ using UnityEngine;
 public static class NGUITools
 {
 	/// <summary>
-	/// A copy of prefab placed under parent at the parent's origin, unrotated and unscaled, on the
-	/// parent's layer, keeping the prefab's name.
+	/// A copy of prefab placed under parent at the parent's origin, unrotated and unscaled, keeping
+	/// the prefab's name.
 	/// </summary>
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
-		GameObject go = Object.Instantiate(prefab, parent.transform, false);
+		GameObject go = Object.Instantiate(prefab, parent.transform);
 		go.name = prefab.name;
 		Transform t = go.transform;
 		t.localPosition = Vector3.zero;
 		t.localRotation = Quaternion.identity;
 		t.localScale = Vector3.one;
-		go.layer = parent.layer;
 		return go;
 	}
 

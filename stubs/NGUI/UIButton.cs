@@ -3,11 +3,10 @@ using UnityEngine;
 
 /// <summary>
 /// A button is enabled while its collider (or, without one, the component) is enabled. Its normal
-/// sprite is shown on the UI2DSprite of tweenTarget (its own GameObject when unset).
+/// sprite is shown on the UI2DSprite of its GameObject.
 /// </summary>
 public class UIButton : MonoBehaviour
 {
-	public GameObject tweenTarget;
 	Sprite mNormalSprite2D;
 
 	public bool isEnabled
@@ -32,7 +31,7 @@ public class UIButton : MonoBehaviour
 		set
 		{
 			mNormalSprite2D = value;
-			UI2DSprite sprite = (tweenTarget != null ? tweenTarget : gameObject).GetComponent<UI2DSprite>();
+			UI2DSprite sprite = GetComponent<UI2DSprite>();
 			if (sprite != null) sprite.sprite2D = value;
 		}
 	}

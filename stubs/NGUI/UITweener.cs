@@ -4,18 +4,16 @@ using UnityEngine;
 
 /// <summary>
 /// While enabled, the factor (0 = from, 1 = to) moves by Time.deltaTime / duration each Update,
-/// forward or in reverse, after an optional delay. When it reaches the end of the play the tween
-/// disables itself and runs onFinished.
+/// forward or in reverse. When it reaches the end of the play the tween disables itself and runs
+/// onFinished.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
 	public float duration = 1f;
-	public float delay = 0f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	float mFactor;
 	float mDirection = 1f;
-	float mDelayLeft;
 
 	public Transform cachedTransform { get { return transform; } }
 
@@ -35,7 +33,6 @@ public abstract class UITweener : MonoBehaviour
 	public void Play(bool forward)
 	{
 		mDirection = forward ? 1f : -1f;
-		mDelayLeft = delay;
 		enabled = true;
 	}
 
@@ -50,12 +47,6 @@ public abstract class UITweener : MonoBehaviour
 
 	void Update()
 	{
-		if (mDelayLeft > 0f)
-		{
-			mDelayLeft -= Time.deltaTime;
-			return;
-		}
-
 		mFactor = duration > 0f ? Mathf.Clamp01(mFactor + mDirection * Time.deltaTime / duration) : (mDirection > 0f ? 1f : 0f);
 		bool finished = mDirection > 0f ? mFactor >= 1f : mFactor <= 0f;
 		OnUpdate(mFactor, finished);

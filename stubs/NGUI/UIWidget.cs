@@ -9,15 +9,14 @@ using UnityEngine;
 public class UIWidget : UIRect
 {
 	/// <summary>
-	/// An edge's anchor: relative (0 left/bottom .. 1 right/top) along the target's edges plus absolute
-	/// units; a target without a UIRect is a point.
+	/// An edge's anchor: relative (0 left/bottom .. 1 right/top) along the target's edges; a target
+	/// without a UIRect is a point.
 	/// </summary>
 	[Serializable]
 	public class AnchorPoint
 	{
 		public Transform target;
 		public float relative;
-		public int absolute;
 
 		public AnchorPoint(float relative) { this.relative = relative; }
 
@@ -36,7 +35,7 @@ public class UIWidget : UIRect
 				Vector3 p = relativeTo != null ? relativeTo.InverseTransformPoint(target.position) : target.position;
 				lo = hi = horizontal ? p.x : p.y;
 			}
-			return lo + (hi - lo) * relative + absolute;
+			return lo + (hi - lo) * relative;
 		}
 	}
 

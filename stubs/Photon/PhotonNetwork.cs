@@ -1,14 +1,13 @@
 // Stands in for Photon PUN's PhotonNetwork: no server is rebuilt; a local simulation answers, driven by the Simulate... test hooks.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
 /// Client side of the duel service. The game's operations are answered one frame later (a server
 /// round trip) by calling PUN's callbacks (OnConnectedToMaster, then OnJoinedLobby, OnFailedToConnectToPhoton,
-/// OnPhotonRandomJoinFailed, OnCreatedRoom, OnJoinedRoom, OnLeftRoom, ...) by name on every active
-/// MonoBehaviour. Connecting fails unless a test calls SimulateServer(true); the opponent exists only
+/// OnPhotonRandomJoinFailed, OnCreatedRoom, OnJoinedRoom, OnLeftRoom, ...) by name on every script of an
+/// active object, as PUN's SendMessage does. Connecting fails unless a test calls SimulateServer(true); the opponent exists only
 /// through SimulateJoinedRoom, which acts at once.
 /// </summary>
 public static class PhotonNetwork
@@ -20,8 +19,6 @@ public static class PhotonNetwork
 	{
 		public byte Code;
 		public object Content;
-		public bool Reliable;
-		public RaiseEventOptions Options;
 	}
 
 	/// <summary>Called for each event from another player (and for one's own sent to All).</summary>
@@ -30,7 +27,7 @@ public static class PhotonNetwork
 
 	static ClientState mState = ClientState.PeerCreated;
 	static bool mServerOnline;
-	static readonly PhotonPlayer mLocal = new PhotonPlayer(true, -1, string.Empty);
+	static readonly PhotonPlayer mLocal = new PhotonPlayer(-1, string.Empty);
 	static readonly List<Action> mPending = new List<Action>();
 	static PhotonHandler mHandler;
 
@@ -51,11 +48,11 @@ public static class PhotonNetwork
 			if (!mServerOnline)
 			{
 				mState = ClientState.Disconnected;
-				Send("OnFailedToConnectToPhoton");
+				Engine.Broadcast("OnFailedToConnectToPhoton", null);
 				return;
 			}
 			mState = ClientState.ConnectedToMaster;
-			Send("OnConnectedToMaster");
+			Engine.Broadcast("OnConnectedToMaster", null);
 			EnterLobby();
 		});
 		return true;
@@ -70,7 +67,7 @@ public static class PhotonNetwork
 		Later(() =>
 		{
 			mState = before;
-			Send("OnPhotonRandomJoinFailed", (object)new object[] { (short)32760, "No match found" });
+			Engine.Broadcast("OnPhotonRandomJoinFailed", new object[] { (short)32760, "No match found" });
 		});
 		return true;
 	}
@@ -81,9 +78,9 @@ public static class PhotonNetwork
 		mState = ClientState.Joining;
 		Later(() =>
 		{
-			EnterRoom(new Room(roomName ?? Guid.NewGuid().ToString(), roomOptions != null ? roomOptions.MaxPlayers : (byte)0));
-			Send("OnCreatedRoom");
-			Send("OnJoinedRoom");
+			EnterRoom(new Room());
+			Engine.Broadcast("OnCreatedRoom", null);
+			Engine.Broadcast("OnJoinedRoom", null);
 		});
 		return true;
 	}
@@ -101,7 +98,7 @@ public static class PhotonNetwork
 		{
 			room = null;
 			mState = lobby != null ? ClientState.JoinedLobby : ClientState.ConnectedToMaster;
-			Send("OnLeftRoom");
+			Engine.Broadcast("OnLeftRoom", null);
 		});
 		return true;
 	}
@@ -110,7 +107,7 @@ public static class PhotonNetwork
 	public static bool RaiseEvent(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options)
 	{
 		if (!inRoom) return false;
-		SentEvents.Add(new SentEvent { Code = eventCode, Content = eventContent, Reliable = sendReliable, Options = options });
+		SentEvents.Add(new SentEvent { Code = eventCode, Content = eventContent });
 		byte receivers = options != null && options.Receivers != null ? Convert.ToByte(options.Receivers) : (byte)0;
 		int me = mLocal.ID;
 		if (receivers == 1 || (receivers == 2 && isMasterClient)) Later(() => DeliverEvent(eventCode, eventContent, me));
@@ -125,14 +122,14 @@ public static class PhotonNetwork
 	{
 		mServerOnline = true;
 		lobby = TypedLobby.Default;
-		Room r = new Room("duel", 2);
+		Room r = new Room();
 		if (!asMaster)
 		{
-			r.Players.Add(new PhotonPlayer(false, 1, opponentName));
+			r.Players.Add(new PhotonPlayer(1, opponentName));
 			r.MasterClientId = 1;
 		}
 		EnterRoom(r);
-		if (asMaster) r.Players.Add(new PhotonPlayer(false, 2, opponentName));
+		if (asMaster) r.Players.Add(new PhotonPlayer(2, opponentName));
 	}
 
 	/// <summary>Test hook: an event from player senderId arrives (OnEventCall at once).</summary>
@@ -157,7 +154,7 @@ public static class PhotonNetwork
 	{
 		lobby = TypedLobby.Default;
 		mState = ClientState.JoinedLobby;
-		Send("OnJoinedLobby");
+		Engine.Broadcast("OnJoinedLobby", null);
 	}
 
 	static void EnterRoom(Room r)
@@ -193,23 +190,6 @@ public static class PhotonNetwork
 		Action[] now = mPending.ToArray();
 		mPending.Clear();
 		foreach (Action a in now) a();
-	}
-
-	/// <summary>Calls the callback on every active MonoBehaviour having it, with args if it takes them.</summary>
-	static void Send(string callback, params object[] args)
-	{
-		foreach (MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
-		{
-			if (!mb.isActiveAndEnabled) continue;
-			for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-			{
-				MethodInfo m = t.GetMethod(callback, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (m == null) continue;
-				int n = m.GetParameters().Length;
-				if (n == 0 || n == args.Length) m.Invoke(mb, n == 0 ? null : args);
-				break;
-			}
-		}
 	}
 }
 

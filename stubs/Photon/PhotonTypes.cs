@@ -21,11 +21,9 @@ public class PhotonPlayer
 {
 	public int ID;
 	public string NickName;
-	public readonly bool IsLocal;
 
-	public PhotonPlayer(bool isLocal, int id, string nickName)
+	public PhotonPlayer(int id, string nickName)
 	{
-		IsLocal = isLocal;
 		ID = id;
 		NickName = nickName;
 	}
@@ -34,16 +32,8 @@ public class PhotonPlayer
 /// <summary>A room with its players and the actor number of its master client.</summary>
 public class Room
 {
-	public string Name;
-	public byte MaxPlayers;
 	public int MasterClientId;
 	public readonly List<PhotonPlayer> Players = new List<PhotonPlayer>();
-
-	public Room(string name, byte maxPlayers)
-	{
-		Name = name;
-		MaxPlayers = maxPlayers;
-	}
 
 	public int PlayerCount { get { return Players.Count; } }
 }

@@ -20,6 +20,12 @@ public class AndroidNotificationManager : SA.Common.Pattern.Singleton<AndroidNot
 		sLaunchId = id;
 	}
 
+	/// <summary>A fresh player (Host.Reset): not opened from a notification.</summary>
+	internal static void Reset()
+	{
+		sLaunchId = -1;
+	}
+
 	public void LocadAppLaunchNotificationId()
 	{
 		if (OnNotificationIdLoaded != null) OnNotificationIdLoaded(sLaunchId);

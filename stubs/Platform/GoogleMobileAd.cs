@@ -12,13 +12,11 @@ public static class GoogleMobileAd
 	public static event Action OnInterstitialOpened;
 	public static event Action OnInterstitialClosed;
 
-	public static bool IsInited { get; private set; }
 	public static bool IsInterstitialReady { get; private set; }
 	public static int InterstitialsShown;
 
 	public static void Init()
 	{
-		IsInited = true;
 	}
 
 	public static void LoadInterstitialAd()
@@ -33,6 +31,14 @@ public static class GoogleMobileAd
 		InterstitialsShown++;
 		if (OnInterstitialOpened != null) OnInterstitialOpened();
 		if (OnInterstitialClosed != null) OnInterstitialClosed();
+	}
+
+	/// <summary>A fresh player (Host.Reset): nothing loaded or shown, no listeners.</summary>
+	internal static void Reset()
+	{
+		IsInterstitialReady = false;
+		InterstitialsShown = 0;
+		OnInterstitialLoaded = OnInterstitialOpened = OnInterstitialClosed = null;
 	}
 
 	/// <summary>Test hook: an interstitial has loaded.</summary>

@@ -57,6 +57,12 @@ public class UM_GameServiceManager : SA.Common.Pattern.Singleton<UM_GameServiceM
 		AchievementsUIShown++;
 	}
 
+	/// <summary>A fresh player (Host.Reset): no sign-in listeners.</summary>
+	internal static void Reset()
+	{
+		OnPlayerConnected = OnPlayerDisconnected = null;
+	}
+
 	/// <summary>Test hook: signs a player in (OnPlayerConnected).</summary>
 	public void ConnectForTest(string playerName)
 	{

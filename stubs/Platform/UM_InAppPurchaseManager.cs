@@ -20,7 +20,6 @@ public class UM_BaseResult
 /// <summary>Outcome of one purchase: isSuccess only when it was paid.</summary>
 public class UM_PurchaseResult : UM_BaseResult
 {
-	public string ProductId;
 	public UM_InAppProduct product;
 
 	public bool isSuccess { get { return IsSucceeded; } }
@@ -71,7 +70,6 @@ public class UM_BillingClient
 	{
 		PurchaseRequests.Add(productId);
 		UM_PurchaseResult result = new UM_PurchaseResult();
-		result.ProductId = productId;
 		result.product = GetProductById(productId);
 		result.IsSucceeded = IsConnected && mNextPaid;
 		mNextPaid = false;

@@ -1,17 +1,13 @@
 // Stands in for Ultimate Mobile's local notification scheduler; nothing is shown, the schedule is kept.
-using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// One scheduled local notification.
+/// One scheduled local notification: its id and text.
 /// </summary>
 public class UM_LocalNotification
 {
 	public int Id;
-	public string Title;
 	public string Message;
-	public string Sound;
-	public DateTime FireTime;
 }
 
 /// <summary>
@@ -27,10 +23,7 @@ public class UM_NotificationController : SA.Common.Pattern.Singleton<UM_Notifica
 	{
 		UM_LocalNotification n = new UM_LocalNotification();
 		n.Id = ++sLastId;
-		n.Title = title;
 		n.Message = message;
-		n.Sound = sound;
-		n.FireTime = DateTime.Now.AddSeconds(seconds);
 		Scheduled.Add(n);
 		return n.Id;
 	}

@@ -36,8 +36,7 @@ namespace UnityEngine
 	/// <summary>Java interface implemented in C#; the "Java side" (the host) calls its methods by name.</summary>
 	public class AndroidJavaProxy
 	{
-		public readonly string javaInterface;
-		public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+		public AndroidJavaProxy(string javaInterface) { }
 
 		public virtual object Invoke(string methodName, object[] args)
 		{

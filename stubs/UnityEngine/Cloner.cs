@@ -15,24 +15,22 @@ namespace UnityEngine
 	/// </summary>
 	internal static class Cloner
 	{
-		internal static Object Clone(Object original, Transform parent, bool worldSpace)
+		/// <summary>A GameObject or component is copied with its whole GameObject tree (the component's copy is
+		/// returned), under parent (keeping local values) or at the root (keeping world values); another object is copied shallowly.</summary>
+		internal static Object Clone(Object original, Transform parent)
 		{
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			if (original is GameObject go) return CloneTree(go, parent, worldSpace, null);
-			if (original is Component c)
-			{
-				Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-				CloneTree(c.gameObject, parent, worldSpace, map);
-				return map[c];
-			}
+			GameObject go = original as GameObject ?? (original as Component)?.gameObject;
+			if (go != null) return CloneTree(go, parent)[original];
 			Object copy = original.CloneShallow();
 			copy.m_Name = original.m_Name + "(Clone)";
 			return copy;
 		}
 
-		static GameObject CloneTree(GameObject src, Transform parent, bool worldSpace, Dictionary<Object, Object> map)
+		/// <summary>Copies the tree and returns the map from each original object to its copy.</summary>
+		static Dictionary<Object, Object> CloneTree(GameObject src, Transform parent)
 		{
-			map = map ?? new Dictionary<Object, Object>();
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
 			GameObject root = CopyNode(src, map, pairs);
 			root.m_Name = src.m_Name + "(Clone)";
@@ -41,24 +39,18 @@ namespace UnityEngine
 				CopyFields(p.Key, p.Value, map);
 				if (p.Key is Behaviour b) ((Behaviour)p.Value).m_Enabled = b.m_Enabled;
 			}
-			Transform t = root.transform;
+			Transform t = root.transform, st = src.transform;
 			if (parent != null) { t.m_Parent = parent; parent.m_Children.Add(t); }
-			if (parent == null || worldSpace)
-			{
-				t.position = src.transform.position; t.rotation = src.transform.rotation;
-				if (parent == null) t.localScale = src.transform.lossyScale;
-			}
-			Engine.BeginDefer();
-			foreach (var p in pairs) Engine.ComponentAdded(p.Value);
-			Engine.EndDefer();
-			return root;
+			else { t.localPosition = st.position; t.localRotation = st.rotation; t.localScale = st.lossyScale; }
+			Engine.Build(() => { foreach (var p in pairs) Engine.ComponentAdded(p.Value); });
+			return map;
 		}
 
 		static GameObject CopyNode(GameObject s, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
 		{
 			GameObject d = new GameObject(s.m_Name);
 			d.m_ActiveSelf = s.m_ActiveSelf;
-			d.tag = s.tag; d.layer = s.layer;
+			d.tag = s.tag;
 			map[s] = d; map[s.transform] = d.transform;
 			d.transform.localPosition = s.transform.localPosition;
 			d.transform.localRotation = s.transform.localRotation;
@@ -86,7 +78,7 @@ namespace UnityEngine
 			return t == typeof(MonoBehaviour) || t == typeof(Behaviour) || t == typeof(Component) || t == typeof(Object) || t == typeof(object) || t == typeof(ScriptableObject);
 		}
 
-		internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth = 0)
+		static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth = 0)
 		{
 			for (Type t = src.GetType(); t != null && !IsEngineBase(t); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

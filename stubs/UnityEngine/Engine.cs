@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -15,21 +16,16 @@ namespace UnityEngine
 	/// </summary>
 	internal static class Engine
 	{
-		internal sealed class SceneData { public string name; }
 		sealed class InvokeEntry { public MonoBehaviour owner; public string name; public float time; public bool cancelled; }
-		internal enum Phase { None, Update, EndOfFrame }
 
-		internal static SceneData ActiveScene = new SceneData { name = "Main" };
-		internal static readonly SceneData DontDestroyScene = new SceneData { name = "DontDestroyOnLoad" };
-		internal static readonly List<SceneData> LoadedScenes = new List<SceneData> { ActiveScene };
+		internal static string ActiveScene = "Main";
 		internal static bool InFrame;
-		internal static Phase CurrentPhase;
 
 		static readonly List<GameObject> s_Objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
-		static readonly List<KeyValuePair<Object, float>> s_PendingDestroy = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> s_PendingDestroy = new List<Object>();
 		static readonly List<MonoBehaviour> s_Deferred = new List<MonoBehaviour>();
 		static int s_DeferDepth;
 		static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
@@ -58,12 +54,17 @@ namespace UnityEngine
 			else if (c.m_GameObject.activeInHierarchy) Awaken(mb);
 		}
 
-		/// <summary>While deferred (scene build, Instantiate), added scripts wait; EndDefer awakens the active ones in order.</summary>
-		internal static void BeginDefer() { s_DeferDepth++; }
-		internal static void EndDefer()
+		/// <summary>Runs build (scene build, Instantiate) with Awake deferred: the scripts it adds or activates
+		/// wait, and once the outermost build returns the active ones are awoken in order.</summary>
+		internal static void Build(Action build)
 		{
-			if (--s_DeferDepth > 0) return;
-			List<MonoBehaviour> list = new List<MonoBehaviour>(s_Deferred);
+			s_DeferDepth++;
+			try { build?.Invoke(); }
+			finally { if (--s_DeferDepth == 0) AwakenDeferred(); }
+		}
+		static void AwakenDeferred()
+		{
+			MonoBehaviour[] list = s_Deferred.ToArray();
 			s_Deferred.Clear();
 			foreach (MonoBehaviour mb in list)
 				if (!mb.m_Destroyed && !mb.m_Awoken && mb.m_GameObject.activeInHierarchy) Awaken(mb);
@@ -92,7 +93,8 @@ namespace UnityEngine
 			{
 				if (!(c is MonoBehaviour mb) || mb.m_Destroyed || !go.activeInHierarchy) continue;
 				if (mb.m_Awoken) Enable(mb);
-				else if (s_DeferDepth == 0) Awaken(mb);
+				else if (s_DeferDepth > 0) s_Deferred.Add(mb);
+				else Awaken(mb);
 			}
 			foreach (Transform ch in go.transform.m_Children.ToArray()) Activate(ch.m_GameObject);
 		}
@@ -120,10 +122,11 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				if (mb.m_Started && Eligible(mb)) Call(mb, method);
 		}
+		/// <summary>Calls the method by name with arg (see CallByName) on every awoken script of an active object.</summary>
 		internal static void Broadcast(string method, object arg)
 		{
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-				if (!mb.m_Destroyed && mb.m_Awoken && mb.m_GameObject.activeInHierarchy) CallByName(mb, method, arg);
+				if (!mb.m_Destroyed && mb.m_Awoken && mb.m_GameObject.activeInHierarchy) CallByName(mb, method, arg, out _);
 		}
 
 		// ---- reflection ----
@@ -146,26 +149,29 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
 			return null;
 		}
-		/// <summary>Calls a no-argument method by name; one returning an IEnumerator (Start) runs as a coroutine.</summary>
-		internal static void Call(MonoBehaviour mb, string name)
+		/// <summary>Calls a no-argument method of target by name; false if there is no such method.</summary>
+		internal static bool TryCall(object target, string name, out object result)
 		{
-			MethodInfo m = FindNoArgs(mb.GetType(), name);
-			if (m != null && Invoke(m, mb, null) is IEnumerator routine) StartCoroutine(mb, routine, name);
+			MethodInfo m = FindNoArgs(target.GetType(), name);
+			result = m == null ? null : Invoke(m, target, null);
+			return m != null;
 		}
-		/// <summary>Calls a method by name taking the argument (or none); false if there is no such method.</summary>
-		internal static bool CallByName(MonoBehaviour mb, string name, object arg)
+		/// <summary>A lifecycle call; one returning an IEnumerator (Start) runs as a coroutine.</summary>
+		static void Call(MonoBehaviour mb, string name)
+		{
+			if (TryCall(mb, name, out object result) && result is IEnumerator routine) StartCoroutine(mb, routine, name);
+		}
+		/// <summary>Calls a method by name taking one argument that accepts arg (any one when arg is null, which
+		/// then passes the parameter's default), else taking none; false if there is no such method.</summary>
+		internal static bool CallByName(MonoBehaviour mb, string name, object arg, out object result)
 		{
 			MethodInfo m = Find(mb.GetType(), name, x => x.GetParameters().Length == 1 && (arg == null || x.GetParameters()[0].ParameterType.IsInstanceOfType(arg)))
 				?? FindNoArgs(mb.GetType(), name);
+			result = null;
 			if (m == null) return false;
 			Type pt = m.GetParameters().Length == 1 ? m.GetParameters()[0].ParameterType : null;
-			Invoke(m, mb, pt == null ? null : new object[] { arg ?? (pt.IsValueType ? Activator.CreateInstance(pt) : null) });
+			result = Invoke(m, mb, pt == null ? null : new object[] { arg ?? (pt.IsValueType ? Activator.CreateInstance(pt) : null) });
 			return true;
-		}
-		internal static IEnumerator CallForEnumerator(MonoBehaviour mb, string name, object arg)
-		{
-			MethodInfo m = Find(mb.GetType(), name, x => typeof(IEnumerator).IsAssignableFrom(x.ReturnType) && x.GetParameters().Length == (arg == null ? 0 : 1));
-			return m == null ? null : (IEnumerator)Invoke(m, mb, arg == null ? null : new object[] { arg });
 		}
 
 		// ---- coroutines ----
@@ -176,58 +182,40 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName };
+			Coroutine co = new Coroutine { m_Owner = owner, m_MethodName = methodName };
 			co.m_Stack.Push(routine);
 			s_Coroutines.Add(co);
 			Advance(co);
 			return co;
 		}
-		/// <summary>Runs the coroutine up to its next wait; a yielded IEnumerator runs nested at once.</summary>
+		/// <summary>Runs the coroutine up to its next wait (a later frame, and the seconds of a WaitForSeconds);
+		/// a yielded IEnumerator (a WWW) runs nested at once.</summary>
 		static void Advance(Coroutine co)
 		{
-			while (!co.m_Done)
+			while (true)
 			{
 				IEnumerator top = co.m_Stack.Peek();
 				bool moved;
 				try { moved = top.MoveNext(); }
-				catch (Exception e) { Debug.LogException(e); Finish(co); return; }
+				catch (Exception e) { Debug.LogException(e); co.m_Done = true; return; }
 				if (co.m_Done) return;
 				if (!moved)
 				{
 					co.m_Stack.Pop();
-					if (co.m_Stack.Count == 0) { Finish(co); return; }
+					if (co.m_Stack.Count == 0) { co.m_Done = true; return; }
 					continue;
 				}
 				object cur = top.Current;
 				if (cur is IEnumerator nested) { co.m_Stack.Push(nested); continue; }
-				co.m_Wait = cur;
 				co.m_WaitFrame = Time.frameCount;
-				if (cur is WaitForSeconds w) co.m_WaitUntil = Time.time + w.m_Seconds;
-				if (cur is WaitForEndOfFrame && !(InFrame && CurrentPhase != Phase.EndOfFrame)) co.m_WaitFrame++;
+				co.m_WaitUntil = Time.time + (cur is WaitForSeconds w ? w.m_Seconds : 0f);
 				return;
 			}
 		}
-		static void Finish(Coroutine co)
-		{
-			co.m_Done = true;
-			foreach (Coroutine w in s_Coroutines.ToArray())
-				if (!w.m_Done && w.m_Wait == co) Advance(w);
-		}
-		static bool Ready(Coroutine co, Phase phase)
-		{
-			object w = co.m_Wait;
-			if (w is WaitForEndOfFrame) return phase == Phase.EndOfFrame && Time.frameCount >= co.m_WaitFrame;
-			if (phase != Phase.Update) return false;
-			if (w is Coroutine other) return other.m_Done;
-			return Time.frameCount > co.m_WaitFrame && (!(w is WaitForSeconds) || Time.time >= co.m_WaitUntil);
-		}
-		internal static void RunCoroutines(Phase phase)
+		internal static void RunCoroutines()
 		{
 			foreach (Coroutine co in s_Coroutines.ToArray())
-			{
-				if (co.m_Owner.m_Destroyed) co.m_Done = true;
-				if (!co.m_Done && Ready(co, phase)) Advance(co);
-			}
+				if (!co.m_Done && Time.frameCount > co.m_WaitFrame && Time.time >= co.m_WaitUntil) Advance(co);
 			s_Coroutines.RemoveAll(c => c.m_Done);
 		}
 		internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> match)
@@ -245,32 +233,23 @@ namespace UnityEngine
 		{
 			s_Invokes.RemoveAll(e => e.owner == (object)owner && (name == null || e.name == name) && (e.cancelled = true));
 		}
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			return s_Invokes.Exists(e => e.owner == (object)owner && e.name == name);
-		}
 		internal static void RunInvokes()
 		{
-			List<InvokeEntry> due = s_Invokes.FindAll(e => e.time <= Time.time);
-			due.Sort((a, b) => a.time.CompareTo(b.time));
-			foreach (InvokeEntry e in due)
+			foreach (InvokeEntry e in s_Invokes.FindAll(e => e.time <= Time.time).OrderBy(e => e.time))
 			{
 				if (e.cancelled) continue;
 				s_Invokes.Remove(e);
-				if (e.owner.m_Destroyed) continue;
-				MethodInfo m = FindNoArgs(e.owner.GetType(), e.name);
-				if (m == null) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.name + " couldn't be called.");
-				else Invoke(m, e.owner, null);
+				if (!TryCall(e.owner, e.name, out _)) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.name + " couldn't be called.");
 			}
 		}
 
 		// ---- destroy ----
-		internal static void ScheduleDestroy(Object obj, float t) { s_PendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
+		internal static void ScheduleDestroy(Object obj) { s_PendingDestroy.Add(obj); }
 		internal static void RunPendingDestroys()
 		{
-			List<KeyValuePair<Object, float>> due = s_PendingDestroy.FindAll(p => p.Value <= Time.time);
-			s_PendingDestroy.RemoveAll(p => p.Value <= Time.time);
-			foreach (var p in due) DestroyNow(p.Key);
+			Object[] due = s_PendingDestroy.ToArray();
+			s_PendingDestroy.Clear();
+			foreach (Object obj in due) DestroyNow(obj);
 		}
 		/// <summary>OnDisable (if enabled) then OnDestroy (if awoken) for every script of the object/tree, then it is gone.</summary>
 		internal static void DestroyNow(Object obj)
@@ -311,22 +290,12 @@ namespace UnityEngine
 		}
 
 		// ---- scenes ----
-		internal static void LoadScene(string name, bool additive, Action build)
+		internal static void LoadScene(string name, Action build)
 		{
-			SceneData scene = new SceneData { name = name };
-			if (!additive)
-			{
-				foreach (GameObject go in LiveObjects())
-					if (go.transform.m_Parent == null && !go.m_IsAsset && go.m_Scene != DontDestroyScene) DestroyNow(go);
-				LoadedScenes.Clear();
-			}
-			LoadedScenes.Add(scene);
-			SceneData previous = ActiveScene;
-			ActiveScene = scene;
-			BeginDefer();
-			try { build?.Invoke(); }
-			finally { EndDefer(); }
-			if (additive) ActiveScene = previous;
+			foreach (GameObject go in LiveObjects())
+				if (go.transform.m_Parent == null && !go.m_IsAsset && !go.m_DontDestroy) DestroyNow(go);
+			ActiveScene = name;
+			Build(build);
 		}
 
 		internal static void Reset()
@@ -335,9 +304,8 @@ namespace UnityEngine
 				if (go.transform.m_Parent == null) DestroyNow(go);
 			s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear();
 			s_PendingDestroy.Clear(); s_Deferred.Clear(); s_DeferDepth = 0;
-			ActiveScene = new SceneData { name = "Main" };
-			LoadedScenes.Clear(); LoadedScenes.Add(ActiveScene);
-			InFrame = false; CurrentPhase = Phase.None;
+			ActiveScene = "Main";
+			InFrame = false;
 		}
 	}
 }

@@ -10,17 +10,15 @@ namespace UnityEngine
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal bool m_ActiveSelf = true;
 		internal bool m_IsAsset;
-		internal Engine.SceneData m_Scene;
+		/// <summary>Kept across scene loads (DontDestroyOnLoad); what counts is the flag of the root.</summary>
+		internal bool m_DontDestroy;
 		readonly Transform m_Transform;
 
 		public string tag = "Untagged";
-		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			m_Name = name;
-			m_Scene = Engine.ActiveScene;
 			m_Transform = new Transform { m_GameObject = this };
 			m_Components.Add(m_Transform);
 			Engine.Register(this);
@@ -55,30 +53,26 @@ namespace UnityEngine
 			Engine.ComponentAdded(c);
 			return c;
 		}
-		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(Type type) { return m_Components.Find(c => !c.m_Destroyed && type.IsInstanceOfType(c)); }
+		public T GetComponent<T>() { return (T)(object)m_Components.Find(c => !c.m_Destroyed && c is T); }
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
-			List<Component> l = new List<Component>();
-			Walk(this, typeof(T), includeInactive, true, l);
-			return l.Count > 0 ? (T)(object)l[0] : default(T);
+			T[] all = GetComponentsInChildren<T>(includeInactive);
+			return all.Length > 0 ? all[0] : default(T);
 		}
+		/// <summary>This object's and its descendants' components of type T, depth first; without includeInactive,
+		/// objects switched off (activeSelf false) and what is under them are skipped.</summary>
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
-			List<Component> l = new List<Component>();
-			Walk(this, typeof(T), includeInactive, false, l);
-			return l.ConvertAll(c => (T)(object)c).ToArray();
+			List<T> found = new List<T>();
+			Walk(this, includeInactive, found);
+			return found.ToArray();
 		}
-		static void Walk(GameObject go, Type type, bool includeInactive, bool firstOnly, List<Component> res)
+		static void Walk<T>(GameObject go, bool includeInactive, List<T> found)
 		{
 			if (!includeInactive && !go.m_ActiveSelf) return;
 			foreach (Component c in go.m_Components)
-				if (!c.m_Destroyed && type.IsInstanceOfType(c)) { res.Add(c); if (firstOnly) return; }
-			foreach (Transform ch in go.m_Transform.m_Children.ToArray())
-			{
-				Walk(ch.m_GameObject, type, includeInactive, firstOnly, res);
-				if (firstOnly && res.Count > 0) return;
-			}
+				if (!c.m_Destroyed && c is T t) found.Add(t);
+			foreach (Transform ch in go.m_Transform.m_Children) Walk(ch.m_GameObject, includeInactive, found);
 		}
 
 		/// <summary>Calls the named method (any visibility, no argument or one) on every script here (animation events).</summary>
@@ -86,7 +80,7 @@ namespace UnityEngine
 		{
 			bool found = false;
 			foreach (Component c in m_Components.ToArray())
-				if (c is MonoBehaviour mb && !mb.m_Destroyed && Engine.CallByName(mb, methodName, value)) found = true;
+				if (c is MonoBehaviour mb && !mb.m_Destroyed && Engine.CallByName(mb, methodName, value, out _)) found = true;
 			if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 

@@ -8,10 +8,10 @@ namespace UnityEngine
 	/// <summary>
 	/// The host's part: what Unity's player loop and the device/OS would do. Tests and the example call it to run
 	/// frames (Step: Start, FixedUpdate at Time.fixedDeltaTime steps, Update, coroutines, Invoke, LateUpdate,
-	/// end-of-frame Destroy, WaitForEndOfFrame coroutines, then a scene load asked for during the frame), press
-	/// buttons and keys, size the screen, pause or quit the app, deliver Android audio-focus changes, and register what
-	/// the editor would have made: scenes (builders run by SceneManager.LoadScene), prefabs and Resources
-	/// objects. While paused or after Quit, Step runs no frame.
+	/// end-of-frame Destroy, then a scene load asked for during the frame), press buttons and keys, size the
+	/// screen, pause or quit the app, deliver Android audio-focus changes, and register what the editor would have
+	/// made: scenes (builders run by SceneManager.LoadScene), prefabs and Resources objects. While paused or after
+	/// Quit, Step runs no frame.
 	/// </summary>
 	public static class Host
 	{
@@ -19,7 +19,7 @@ namespace UnityEngine
 		public static readonly List<string> Logs = new List<string>();
 		/// <summary>Exceptions thrown by scripts during lifecycle calls, coroutines and Invoke (logged, frame goes on).</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
-		public static int MaxLogs = 2000;
+		const int MaxLogs = 2000;
 		public static bool EchoLogs = true;
 		public static string LastOpenedUrl;
 		public static string PersistentDataPath = Path.Combine(Path.GetTempPath(), "GamePersistentData");
@@ -33,37 +33,26 @@ namespace UnityEngine
 		public static void Step(float dt = 1f / 60f)
 		{
 			if (IsPaused || HasQuit) return;
-			Time.unscaledDeltaTime = dt;
-			Time.deltaTime = dt * Time.timeScale;
-			Time.time += Time.deltaTime;
-			Time.unscaledTime += dt;
+			Time.deltaTime = dt;
+			Time.time += dt;
 			Time.frameCount++;
 			Engine.InFrame = true;
-			Engine.CurrentPhase = Engine.Phase.Update;
 			try
 			{
 				Engine.RunStarts();
-				float frameDelta = Time.deltaTime;
-				for (s_FixedAccum += frameDelta; Time.fixedDeltaTime > 0 && s_FixedAccum >= Time.fixedDeltaTime - 1e-6f; s_FixedAccum -= Time.fixedDeltaTime)
+				for (s_FixedAccum += dt; Time.fixedDeltaTime > 0 && s_FixedAccum >= Time.fixedDeltaTime - 1e-6f; s_FixedAccum -= Time.fixedDeltaTime)
 				{
 					Time.deltaTime = Time.fixedDeltaTime;
 					Engine.RunAll("FixedUpdate");
 				}
-				Time.deltaTime = frameDelta;
+				Time.deltaTime = dt;
 				Engine.RunAll("Update");
-				Engine.RunCoroutines(Engine.Phase.Update);
+				Engine.RunCoroutines();
 				Engine.RunInvokes();
 				Engine.RunAll("LateUpdate");
 				Engine.RunPendingDestroys();
-				Engine.CurrentPhase = Engine.Phase.EndOfFrame;
-				Engine.RunCoroutines(Engine.Phase.EndOfFrame);
-				Engine.RunPendingDestroys();
 			}
-			finally
-			{
-				Engine.InFrame = false;
-				Engine.CurrentPhase = Engine.Phase.None;
-			}
+			finally { Engine.InFrame = false; }
 			SceneManagement.SceneManager.RunPending();
 		}
 
@@ -106,12 +95,7 @@ namespace UnityEngine
 
 		/// <summary>Runs build (new GameObject, AddComponent, wiring fields) and only then calls Awake/OnEnable of the
 		/// scripts it added, as Unity does for objects loaded with a scene; the active scene stays.</summary>
-		public static void Build(Action build)
-		{
-			Engine.BeginDefer();
-			try { build(); }
-			finally { Engine.EndDefer(); }
-		}
+		public static void Build(Action build) { Engine.Build(build); }
 
 		/// <summary>Makes Resources.Load(path) return this object (e.g. a prefab made with CreatePrefab).</summary>
 		public static void AddResource(string path, object asset) { Resources.Registered[path] = asset; }
@@ -121,7 +105,6 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(name);
 			go.m_IsAsset = true;
-			go.m_Scene = null;
 			return go;
 		}
 
@@ -135,7 +118,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>A fresh player: every object destroyed, an empty "Main" scene; PlayerPrefs, time, input, screen,
-		/// logs, resources, ads and registered scenes cleared.</summary>
+		/// logs, resources, ads, the launch notification, sign-in listeners and registered scenes cleared.</summary>
 		public static void Reset()
 		{
 			Engine.Reset();
@@ -146,10 +129,12 @@ namespace UnityEngine
 			PlayerPrefs.DeleteAll();
 			Resources.Reset();
 			Advertisements.Advertisement.Reset();
+			GoogleMobileAd.Reset();
+			UM_GameServiceManager.Reset();
+			AndroidNotificationManager.Reset();
 			Application.systemLanguage = SystemLanguage.English;
 			Application.internetReachability = NetworkReachability.NotReachable;
 			AudioListener.pause = false;
-			AudioListener.volume = 1f;
 			AudioFocusListener = null;
 			IsPaused = HasQuit = false;
 			LastOpenedUrl = null;

@@ -9,7 +9,7 @@ namespace UnityEngine
 		sealed class State { public bool held; public int downFrame = -1; }
 		static readonly Dictionary<string, State> s_States = new Dictionary<string, State>();
 
-		public static Vector3 mousePosition { get; internal set; }
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
 
 		internal static void Set(string id, bool down)
 		{
@@ -22,7 +22,7 @@ namespace UnityEngine
 		}
 		static State Get(string id) { State s; return s_States.TryGetValue(id, out s) ? s : new State(); }
 		internal static string Key(KeyCode k) { return "key:" + k; }
-		internal static void Reset() { s_States.Clear(); mousePosition = Vector3.zero; }
+		internal static void Reset() { s_States.Clear(); }
 
 		public static bool GetButton(string name) { return Get("button:" + name).held; }
 		public static bool GetButtonDown(string name) { return Get("button:" + name).downFrame == Time.frameCount; }

@@ -9,19 +9,17 @@ namespace UnityEngine
 		internal bool m_Awoken, m_Started, m_OnEnableCalled;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+		/// <summary>Starts the coroutine method of that name, passing value when it takes an argument.</summary>
 		public Coroutine StartCoroutine(string methodName, object value = null)
 		{
-			IEnumerator routine = Engine.CallForEnumerator(this, methodName, value);
-			if (routine == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			return Engine.StartCoroutine(this, routine, methodName);
+			if (Engine.CallByName(this, methodName, value, out object routine) && routine is IEnumerator r)
+				return Engine.StartCoroutine(this, r, methodName);
+			Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+			return null;
 		}
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, co => co.m_MethodName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, co => co.m_Root == routine); }
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, co => co == routine); }
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
-		public void CancelInvoke() { Engine.CancelInvokes(this, null); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 	}
 }

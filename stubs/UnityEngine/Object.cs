@@ -1,7 +1,4 @@
 // Stand-in for UnityEngine.Object: names, Unity's null rules, Instantiate/Destroy/Find.
-using System;
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	/// <summary>Base of every engine object; a destroyed object compares equal to null and is false in a condition.</summary>
@@ -24,10 +21,10 @@ namespace UnityEngine
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && m_Destroyed; }
 		public override int GetHashCode() { return m_Id; }
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false); }
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Cloner.Clone(original, parent, worldPositionStays); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
+		/// <summary>A copy at the original's world position, at the root of the active scene.</summary>
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
+		/// <summary>A copy under parent, keeping the original's local position, rotation and scale.</summary>
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
 
 		internal Object CloneShallow()
 		{
@@ -36,17 +33,15 @@ namespace UnityEngine
 			return o;
 		}
 
-		/// <summary>Destroys at the end of the current frame (or the next one when called between frames), or after t seconds.</summary>
-		public static void Destroy(Object obj, float t = 0f) { if (!IsNull(obj)) Engine.ScheduleDestroy(obj, t); }
+		/// <summary>Destroys at the end of the current frame (or the next one when called between frames).</summary>
+		public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.ScheduleDestroy(obj); }
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null) go.transform.root.m_GameObject.m_Scene = Engine.DontDestroyScene;
+			if (go != null) go.transform.root.m_GameObject.m_DontDestroy = true;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object FindObjectOfType(Type type) { foreach (Object o in Engine.FindAll(type)) return o; return null; }
-		public static T[] FindObjectsOfType<T>() where T : Object { return new List<Object>(Engine.FindAll(typeof(T))).ConvertAll(o => (T)o).ToArray(); }
+		public static T FindObjectOfType<T>() where T : Object { foreach (Object o in Engine.FindAll(typeof(T))) return (T)o; return null; }
 	}
 }

@@ -14,23 +14,11 @@ namespace UnityEngine
 		public Color color = Color.white;
 	}
 
-	/// <summary>Image asset; blank placeholders are made by name (Host.CreateSprite, Resources JSON).</summary>
+	/// <summary>Image asset, a name only; blank placeholders are made by name (Host.CreateSprite, Resources JSON).</summary>
 	public class Sprite : Object
 	{
-		public Texture2D texture;
-		public Rect rect;
-		public Vector2 pivot;
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-		{
-			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), m_Name = texture.name };
-		}
-		internal static Sprite CreatePlaceholder(string name)
-		{
-			Sprite s = Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
-			s.m_Name = name;
-			return s;
-		}
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return CreatePlaceholder(texture.name); }
+		internal static Sprite CreatePlaceholder(string name) { return new Sprite { m_Name = name }; }
 	}
 
 	/// <summary>2D texture: size only (pixels are not kept); LoadImage reads the size from a PNG header.</summary>

@@ -10,9 +10,9 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// Load(path): an object the host registered (Host.AddResource), else &lt;path&gt;.json read into the asked type
-	/// (keys = public field names, "name" = Object.name, default the file name; enums by name or number; Sprite,
-	/// Texture2D, AudioClip given by name become blank placeholders; other engine objects given as a string are
-	/// loaded as another Resources path; [x, y, z] fills a struct's fields in order), else, for TextAsset or an
+	/// (keys = public field names, "name" = Object.name, default the file name; enums by name or number; a Sprite
+	/// given by name becomes a blank placeholder; other engine objects given as a string are loaded as another
+	/// Resources path; [x, y, z] fills a struct's fields in order), else, for TextAsset or an
 	/// untyped load, a .txt/.csv/.json/.bytes file as a TextAsset. Missing → null. The same path and type give the
 	/// same instance until Host.Reset.
 	/// </summary>
@@ -69,7 +69,7 @@ namespace UnityEngine
 				else if (p.Name == "name" && obj is Object o) o.m_Name = p.Value.GetString();
 				else Debug.LogWarning("Resources: " + obj.GetType().Name + " has no field '" + p.Name + "'");
 			}
-			if (obj is ScriptableObject so) { so.CallHook("Awake"); so.CallHook("OnEnable"); }
+			if (obj is ScriptableObject so) so.Awaken();
 		}
 
 		static object Convert(JsonElement e, Type t)
@@ -82,10 +82,7 @@ namespace UnityEngine
 			if (typeof(Object).IsAssignableFrom(t) && e.ValueKind == JsonValueKind.String)
 			{
 				string s = e.GetString();
-				if (t == typeof(Sprite)) return Sprite.CreatePlaceholder(s);
-				if (t == typeof(Texture2D)) return new Texture2D(1, 1) { m_Name = s };
-				if (t == typeof(AudioClip)) return AudioClip.Create(s, 0, 1, 44100, false);
-				return LoadAny(s, t);
+				return t == typeof(Sprite) ? Sprite.CreatePlaceholder(s) : LoadAny(s, t);
 			}
 			if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
 			{

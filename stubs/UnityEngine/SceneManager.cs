@@ -4,19 +4,19 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single = 0, Additive = 1 }
+	public enum LoadSceneMode { Single = 0 }
 
 	/// <summary>Handle to a loaded scene.</summary>
 	public struct Scene
 	{
-		internal Engine.SceneData m_Data;
-		internal Scene(Engine.SceneData data) { m_Data = data; }
-		public string name { get { return m_Data?.name; } }
+		readonly string m_Name;
+		internal Scene(string name) { m_Name = name; }
+		public string name { get { return m_Name; } }
 	}
 
 	/// <summary>
 	/// Scene switching. A load asked for during a frame happens at the end of that frame; one asked for between
-	/// frames (by the host or a test) happens at once. Single mode destroys every root object not kept by
+	/// frames (by the host or a test) happens at once. A load destroys every root object not kept by
 	/// DontDestroyOnLoad (prefab assets stay), makes the new scene active, runs the builder registered with
 	/// Host.RegisterScene (Awake/OnEnable of what it builds run after it returns, as when Unity loads a scene),
 	/// then raises sceneLoaded. A name with no builder loads an empty scene.
@@ -24,32 +24,32 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
-		static readonly List<KeyValuePair<string, LoadSceneMode>> s_Pending = new List<KeyValuePair<string, LoadSceneMode>>();
+		static readonly List<string> s_Pending = new List<string>();
 
 		public static Scene GetActiveScene() { return new Scene(Engine.ActiveScene); }
 
-		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+		public static void LoadScene(string sceneName)
 		{
-			if (Engine.InFrame) s_Pending.Add(new KeyValuePair<string, LoadSceneMode>(sceneName, mode));
-			else LoadNow(sceneName, mode);
+			if (Engine.InFrame) s_Pending.Add(sceneName);
+			else LoadNow(sceneName);
 		}
 
 		internal static void RunPending()
 		{
 			while (s_Pending.Count > 0)
 			{
-				var p = s_Pending[0];
+				string name = s_Pending[0];
 				s_Pending.RemoveAt(0);
-				LoadNow(p.Key, p.Value);
+				LoadNow(name);
 			}
 		}
 
-		static void LoadNow(string name, LoadSceneMode mode)
+		static void LoadNow(string name)
 		{
 			Action build;
 			Host.SceneBuilders.TryGetValue(name, out build);
-			Engine.LoadScene(name, mode == LoadSceneMode.Additive, build);
-			try { sceneLoaded?.Invoke(new Scene(Engine.LoadedScenes[Engine.LoadedScenes.Count - 1]), mode); }
+			Engine.LoadScene(name, build);
+			try { sceneLoaded?.Invoke(new Scene(name), LoadSceneMode.Single); }
 			catch (Exception e) { Debug.LogException(e); }
 		}
 

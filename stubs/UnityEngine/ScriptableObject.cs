@@ -1,27 +1,22 @@
 // Stand-in for UnityEngine.ScriptableObject and TextAsset: data assets.
 using System;
-using System.Reflection;
 
 namespace UnityEngine
 {
 	/// <summary>Data asset; CreateInstance (and Resources.Load) call its Awake/OnEnable when it declares them.</summary>
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-		public static ScriptableObject CreateInstance(Type type)
+		public static T CreateInstance<T>() where T : ScriptableObject
 		{
-			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
-			so.CallHook("Awake");
-			so.CallHook("OnEnable");
+			T so = (T)Activator.CreateInstance(typeof(T), true);
+			so.Awaken();
 			return so;
 		}
-		internal void CallHook(string method)
+		/// <summary>Awake then OnEnable, as when the asset is created or loaded.</summary>
+		internal void Awaken()
 		{
-			for (Type t = GetType(); t != typeof(ScriptableObject); t = t.BaseType)
-			{
-				MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-				if (m != null) { m.Invoke(this, null); return; }
-			}
+			Engine.TryCall(this, "Awake", out _);
+			Engine.TryCall(this, "OnEnable", out _);
 		}
 	}
 

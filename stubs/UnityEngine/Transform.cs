@@ -31,8 +31,7 @@ namespace UnityEngine
 		public Vector3 InverseTransformPoint(Vector3 p) { return Divide(Quaternion.Inverse(rotation) * (p - position), lossyScale); }
 		static Vector3 Divide(Vector3 v, Vector3 s) { return new Vector3(s.x == 0 ? v.x : v.x / s.x, s.y == 0 ? v.y : v.y / s.y, s.z == 0 ? v.z : v.z / s.z); }
 
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
+		public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
 
 		// ---- hierarchy ----
 		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
@@ -46,11 +45,11 @@ namespace UnityEngine
 			if (p == m_Parent) return;
 			Vector3 pos = position, scale = lossyScale; Quaternion rot = rotation;
 			bool wasActive = m_GameObject.activeInHierarchy;
-			Engine.SceneData scene = root.m_GameObject.m_Scene;
+			bool dontDestroy = root.m_GameObject.m_DontDestroy;
 			if (m_Parent != null) m_Parent.m_Children.Remove(this);
 			m_Parent = p;
 			if (p != null) p.m_Children.Add(this);
-			else m_GameObject.m_Scene = scene;
+			else m_GameObject.m_DontDestroy = dontDestroy;
 			if (worldPositionStays)
 			{
 				rotation = rot;

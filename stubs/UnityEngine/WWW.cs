@@ -9,18 +9,14 @@ namespace UnityEngine
 	public class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(2) };
-		readonly Task m_Task;
 		volatile bool m_Done;
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
 		Texture2D m_Texture;
 
-		public readonly string url;
-
 		public WWW(string url)
 		{
-			this.url = url;
-			m_Task = Task.Run(async () =>
+			Task.Run(async () =>
 			{
 				try
 				{
