@@ -494,7 +494,6 @@ public class BoardEffectsTests : GameTest
 		hm.gridContainer = Make<UIGrid>("Grid");
 		hm.gridContainer.gameObject.AddComponent<UIPanel>();
 		hm.gridContainer.gameObject.AddComponent<TweenAlpha>().enabled = false;
-		Localization.language = "English [EN]";
 		return hm;
 	}
 

@@ -56,17 +56,13 @@ public class GameManagerTests : GameTest
 	public void LanguageIsTheSavedChoiceElseTheSystemsElseEnglish(string saved, SystemLanguage system, string expected)
 	{
 		Localization.language = "Russian [RU]";
-		try
-		{
-			if (saved.Length > 0)
-				PlayerPrefs.SetString("Language", saved);
-			Host.SetSystemLanguage(system);
-			Make<GameManager>();
+		if (saved.Length > 0)
+			PlayerPrefs.SetString("Language", saved);
+		Host.SetSystemLanguage(system);
+		Make<GameManager>();
 
-			Assert.Equal(expected, Localization.language);
-			Assert.Equal(expected, PlayerPrefs.GetString("Language"));
-		}
-		finally { Localization.language = "English [EN]"; }
+		Assert.Equal(expected, Localization.language);
+		Assert.Equal(expected, PlayerPrefs.GetString("Language"));
 	}
 
 	[Fact]

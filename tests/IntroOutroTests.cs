@@ -48,41 +48,37 @@ public class IntroOutroTests : GameTest
 	public void IntroPlaysItsScenesAndTheCameraAnimationEndsInTown()
 	{
 		Localization.language = "Polish [PL]";
-		try
-		{
-			IntroScenesManager intro = Intro(1, 2);
-			intro.Initialize();
-			GameObject first = intro.scenes[0].gameObject, second = intro.scenes[1].gameObject;
-			Assert.True(town.snd.themeIntroMusic.isPlaying);
-			Assert.False(town.menu.menuHudTop.activeSelf || town.menu.menuHudBottom.activeSelf);
-			Assert.True(town.menu.holdToSkip.activeSelf);
-			Assert.True(first.activeSelf && !second.activeSelf);
+		IntroScenesManager intro = Intro(1, 2);
+		intro.Initialize();
+		GameObject first = intro.scenes[0].gameObject, second = intro.scenes[1].gameObject;
+		Assert.True(town.snd.themeIntroMusic.isPlaying);
+		Assert.False(town.menu.menuHudTop.activeSelf || town.menu.menuHudBottom.activeSelf);
+		Assert.True(town.menu.holdToSkip.activeSelf);
+		Assert.True(first.activeSelf && !second.activeSelf);
 
-			first.SendMessage("OnSceneStartEvent");
-			first.SendMessage("LunchText", 0);
-			Host.Run(0.3f);
-			Assert.Equal(0f, intro.faderTweenAlpha.value);
-			Assert.Equal("Hold to skip", intro.TxtIntro.text);
+		first.SendMessage("OnSceneStartEvent");
+		first.SendMessage("LunchText", 0);
+		Host.Run(0.3f);
+		Assert.Equal(0f, intro.faderTweenAlpha.value);
+		Assert.Equal("Hold to skip", intro.TxtIntro.text);
 
-			first.SendMessage("StartFadeToBlackEvent");
-			Host.Run(0.3f);
-			Assert.Equal(1f, intro.faderTweenAlpha.value);
-			Assert.True(!first.activeSelf && second.activeSelf);
+		first.SendMessage("StartFadeToBlackEvent");
+		Host.Run(0.3f);
+		Assert.Equal(1f, intro.faderTweenAlpha.value);
+		Assert.True(!first.activeSelf && second.activeSelf);
 
-			second.SendMessage("OnSceneFinishEvent");
-			Host.Run(0.2f);
-			Assert.True(town.menu.tapToPlay.activeSelf);
-			Host.SetButton("Fire1", true);
-			Host.Step();
-			Assert.Equal("Anim_IntroCamera", intro.cam.GetComponent<Animator>().lastPlayedState);
+		second.SendMessage("OnSceneFinishEvent");
+		Host.Run(0.2f);
+		Assert.True(town.menu.tapToPlay.activeSelf);
+		Host.SetButton("Fire1", true);
+		Host.Step();
+		Assert.Equal("Anim_IntroCamera", intro.cam.GetComponent<Animator>().lastPlayedState);
 
-			intro.cam.SendMessage("OnFinishEvent");
-			Host.Step();
-			Assert.True(first == null && second == null);
-			AssertInTown(intro);
-			Assert.Empty(Host.Exceptions);
-		}
-		finally { Localization.language = "English [EN]"; }
+		intro.cam.SendMessage("OnFinishEvent");
+		Host.Step();
+		Assert.True(first == null && second == null);
+		AssertInTown(intro);
+		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]

@@ -13,6 +13,9 @@ public static class Localization
 	static Dictionary<string, string[]> mTexts;
 	static int mIndex;
 
+	/// <summary>Back to the first known language (Host.Reset).</summary>
+	internal static void Reset() { mIndex = 0; }
+
 	public static string[] knownLanguages
 	{
 		get { Load(); return mLanguages; }

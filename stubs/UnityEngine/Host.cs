@@ -130,6 +130,7 @@ namespace UnityEngine
 			Resources.Reset();
 			Advertisements.Advertisement.Reset();
 			GoogleMobileAd.Reset();
+			Localization.Reset();
 			UM_GameServiceManager.Reset();
 			AndroidNotificationManager.Reset();
 			Application.systemLanguage = SystemLanguage.English;
