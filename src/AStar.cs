@@ -227,6 +227,14 @@ public class AStar : MonoBehaviourSingleton<AStar>
                 if (n != null && n.IsWalkable && !enablePoints.Contains(n))
                     enablePoints.Add(n);
 
+                n = getNode(endX - 2, endY - 3, false);
+                if (n != null && n.IsWalkable && !enablePoints.Contains(n))
+                    enablePoints.Add(n);
+
+                n = getNode(endX - 2, endY + 1, false);
+                if (n != null && n.IsWalkable && !enablePoints.Contains(n))
+                    enablePoints.Add(n);
+
                 n = getNode(endX - 1, endY - 3, false);
                 if (n != null && n.IsWalkable && !enablePoints.Contains(n))
                     enablePoints.Add(n);

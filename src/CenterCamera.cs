@@ -34,7 +34,7 @@ public class CenterCamera : MonoBehaviourSingleton<CenterCamera>
     }
 
     /// <summary>
-    /// The camera follows this point from now on, at its own depth.
+    /// The camera follows this point, at its own depth, until it arrives there.
     /// </summary>
     public void SetFallowPoint(Vector3 pos)
     {
@@ -113,6 +113,10 @@ public class CenterCamera : MonoBehaviourSingleton<CenterCamera>
         if (moving)
             transform.localPosition = Vector3.Lerp(transform.localPosition, fallowPoint, Mathf.Clamp01(Time.deltaTime * fallowSpeed));
         else
+        {
+            // Arrived: scripted camera work may move the camera freely until the next follow point.
             transform.localPosition = fallowPoint;
+            fallow = false;
+        }
     }
 }

@@ -45,7 +45,7 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 	public STATE State = STATE.ST_DONOTHING;
 
 	/// <summary>
-	/// The level to play; without one BoardArry loads the test level.
+	/// The level to play, and with it mainEnvironment; without one BoardArry loads the test level.
 	/// </summary>
 	public LevelInfo levelInfo;
 	public DungeonSO dungeon;
@@ -87,6 +87,8 @@ public class GameLogic : MonoBehaviourSingleton<GameLogic>
 			sprGemSet = Resources.Load<SprGemsSet>("SpriteSets/Gems/SprGemsSet");
 		if (enemyPresetsManager == null)
 			enemyPresetsManager = Resources.Load<EnemyPresetsManager>("EnemyPresetsManager");
+		if (levelInfo != null)
+			mainEnvironment = levelInfo.environment;
 	}
 
 	void Start()

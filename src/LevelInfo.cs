@@ -11,6 +11,10 @@ public class LevelInfo : ScriptableObject
 	public int width;
 	public int height;
 	/// <summary>
+	/// The level's environment; GameLogic plays the level in it.
+	/// </summary>
+	public Cell.ENVIROTYPE environment = Cell.ENVIROTYPE.E_GRASS;
+	/// <summary>
 	/// Cell (x, y) is cells[y * width + x].
 	/// </summary>
 	public List<BData> cells = new List<BData>();

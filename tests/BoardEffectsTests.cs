@@ -5,19 +5,21 @@ using Xunit;
 
 public class BoardEffectsTests : GameTest
 {
-	static WeatherManager Weather(GameLogic game, Cell.ENVIROTYPE env)
+	static WeatherManager Weather(GameLogic game)
 	{
-		game.mainEnvironment = env;
 		WeatherManager w = Make<WeatherManager>();
 		w.Tornado = new GameObject("Tornado");
 		Host.Step();
 		return w;
 	}
 
-	static WeatherManager IceBoss(GameLogic game)
+	/// <summary>The test level as an ice level of the ice boss dungeon.</summary>
+	static GameLogic IceBoss()
 	{
 		ASingleton<GameManager>.Instance.currentDungeon = Resources.Load<DungeonsManager>("DungeonsManager").dungeons.Find(d => d.name == "DungeonSO_32_BOSS");
-		return Weather(game, Cell.ENVIROTYPE.E_ICE);
+		LevelInfo level = BoardSetup.TestLevel();
+		level.environment = Cell.ENVIROTYPE.E_ICE;
+		return BoardScene.Build(level);
 	}
 
 	static bool Frozen(GameLogic game, int x, int y)
@@ -41,7 +43,7 @@ public class BoardEffectsTests : GameTest
 	public void DesertTornadoCrossesTheViewShufflesTheCellsAroundThePlayerThenHidesAndEndsTheTurn()
 	{
 		GameLogic game = BoardScene.Build();
-		WeatherManager w = Weather(game, Cell.ENVIROTYPE.E_DESERT);
+		WeatherManager w = Weather(game);
 		Dictionary<Cell, Vector2> before = game.GetCellsInRange(2, 2, 7, c => c != null && c.IsRegularType()).ToDictionary(c => c, c => new Vector2(c.X, c.Y));
 		game.State = GameLogic.STATE.ST_BLOWING;
 
@@ -65,7 +67,7 @@ public class BoardEffectsTests : GameTest
 	[Fact]
 	public void DesertBreaksAfterThreeTurnsAtAboutOneTurnInFiveAndCountsAgainAfterEachBreak()
 	{
-		WeatherManager w = Weather(BoardScene.Build(), Cell.ENVIROTYPE.E_DESERT);
+		WeatherManager w = Weather(BoardScene.Build());
 		Random.InitState(7);
 		int since = 0, eligible = 0, breaks = 0;
 		for (int i = 0; i < 4000; i++) {
@@ -85,7 +87,7 @@ public class BoardEffectsTests : GameTest
 	public void DisabledTornadoOnlyEndsTheTurnAndIceOutsideTheBossWorldNeverBreaks()
 	{
 		GameLogic game = BoardScene.Build();
-		WeatherManager w = Weather(game, Cell.ENVIROTYPE.E_DESERT);
+		WeatherManager w = Weather(game);
 		w.disableTornado = true;
 		game.State = GameLogic.STATE.ST_BLOWING;
 		w.DoBreak(Cell.ENVIROTYPE.E_DESERT);
@@ -103,8 +105,8 @@ public class BoardEffectsTests : GameTest
 	[Fact]
 	public void IceBossFirstFreezeToursTheCameraFreezingNorthWestSouthEastThenGivesInputBack()
 	{
-		GameLogic game = BoardScene.Build();
-		WeatherManager w = IceBoss(game);
+		GameLogic game = IceBoss();
+		WeatherManager w = Weather(game);
 		Assert.True(w.IsEnviroBreak(Cell.ENVIROTYPE.E_ICE));
 		game.State = GameLogic.STATE.ST_BLOWING;
 		w.DoBreak(Cell.ENVIROTYPE.E_ICE);
@@ -131,9 +133,9 @@ public class BoardEffectsTests : GameTest
 	[Fact]
 	public void LaterIceFreezesTakeTheNextRingAtOnceSkipCellsByALitTorchAndStopAtTheCentre()
 	{
-		GameLogic game = BoardScene.Build();
+		GameLogic game = IceBoss();
 		game.torchManager.torches[0].SetFired(true);
-		WeatherManager w = IceBoss(game);
+		WeatherManager w = Weather(game);
 		w.DoBreak(Cell.ENVIROTYPE.E_ICE);
 		RunUntilIdle(game);
 
@@ -280,7 +282,9 @@ public class BoardEffectsTests : GameTest
 		Assert.Equal(15 * 0.6f + 2f, Camera.main.orthographicSize, 3);
 		Assert.Equal(0.5f, logic.enterNormalProperties.bscEffect.brightness);
 
-		Host.Run(1.2f);
+		Host.Run(0.4f);
+		Assert.True(Vector2.Distance(Camera.main.transform.position, Helpers.BoardToWorldPos(new Vector2(8, 8))) < 0.01f);
+		Host.Run(0.8f);
 		Assert.Equal(0, done);
 		Assert.InRange(Camera.main.orthographicSize, logic.usedSize + 0.1f, 10.9f);
 		Host.Run(0.5f);
@@ -306,7 +310,9 @@ public class BoardEffectsTests : GameTest
 	[InlineData(1)]
 	public void BossEntranceJumpsInShakesTheCellsAndCallsBackAfterTheTourBack(int id)
 	{
-		GameLogic game = BoardScene.Build();
+		LevelInfo level = BoardSetup.TestLevel();
+		level.GetCell(6, 3).Id = id;
+		GameLogic game = BoardScene.Build(level);
 		CamareLogic logic = Fx(Camera.main.GetComponent<CamareLogic>());
 		GameObject dust = Host.CreatePrefab("Dust");
 		Make<ParticleManager>().particlePrefabs = new[] { dust };
@@ -321,7 +327,6 @@ public class BoardEffectsTests : GameTest
 		game.rain.thunderFlash = Make<SpriteRenderer>();
 
 		EnemyBeh boss = game.BoardArr[6, 3].enemyBeh;
-		boss.id = id;
 		int order = boss.cell.SpriteRen.sortingOrder;
 		int done = 0;
 		logic.EnterBossLevelAnim(boss.gameObject, () => done++);

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -9,7 +12,8 @@ public static class BoardSetup
 	public static BoardCover Cover { get { return Object.FindObjectOfType<BoardCover>(); } }
 
 	/// <summary>
-	/// A level from rows of comma-separated cells, each "type" or "type:id" as in the level CSV (-1 empty).
+	/// A level from rows of comma-separated cells, each "type", "type:id" or with effects in the seventh field, as in
+	/// the level CSV (-1 empty).
 	/// </summary>
 	public static LevelInfo Level(params string[] rows)
 	{
@@ -20,9 +24,18 @@ public static class BoardSetup
 			level.width = fields.Length;
 			foreach (string s in fields) {
 				string[] p = s.Split(':');
-				level.cells.Add(new BData(int.Parse(p[0]), p.Length > 1 ? int.Parse(p[1]) : -1, -1, 0, false, null, CellGameItem.SECRETTYPE.NONE));
+				List<CellEffectType> effects = p.Length > 6 ? p[6].Split('#').Select(e => (CellEffectType)int.Parse(e)).ToList() : null;
+				level.cells.Add(new BData(int.Parse(p[0]), p.Length > 1 ? int.Parse(p[1]) : -1, -1, 0, false, effects, CellGameItem.SECRETTYPE.NONE));
 			}
 		}
 		return level;
+	}
+
+	/// <summary>
+	/// The start's test level, Resources/level_test_1.csv, as a LevelInfo to change before BoardScene.Build.
+	/// </summary>
+	public static LevelInfo TestLevel()
+	{
+		return Level(File.ReadAllLines(Path.Combine(Host.ResourcesPath, "level_test_1.csv")));
 	}
 }

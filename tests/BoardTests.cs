@@ -108,6 +108,17 @@ public class BoardTests : GameTest
 	}
 
 	[Fact]
+	public void ThreeCellUnitArrivesStraightAboveTheTargetInACorridorItsOwnWidth()
+	{
+		BoardScene.Build(BoardSetup.Level(Enumerable.Repeat("0,0,0", 8).Append("10,0,12").ToArray()));
+
+		List<ANode> path = AStar.Instance.CalcPath(0, 0, 2, 8, 3);
+
+		Assert.Equal((0, 5), (path[0].LocX, path[0].LocY));
+		Assert.Equal(5, path.Count);
+	}
+
+	[Fact]
 	public void TeleportSendsThePlayerToTheOtherEndAfterTheFade()
 	{
 		GameLogic game = BoardScene.Build();

@@ -312,7 +312,7 @@ public class TownShopTests : GameTest
 		var list = Bestiary(1, 2, 6);
 
 		var grids = new[] { list.Grid1, list.Grid2, list.Grid3, list.Grid4, list.Grid5 };
-		Assert.Equal(new[] { "1 2 3 4 5", "11 12 13 14 15", "21 22 23 24 25", "31 32 33 34 35", "41 42 43 44 45" },
+		Assert.Equal(new[] { "1 2 3 4 5 62", "11 12 13 14 15", "21 22 23 24 25", "31 32 33 34 35", "41 42 43 44 45" },
 			grids.Select(g => string.Join(" ", Monsters(g).Select(m => m.monsterId))));
 		MonsterSelectMenu[] grass = Monsters(list.Grid1);
 		Assert.Equal("enemy_questionmark", grass[0].GetComponent<UIButton>().normalSprite2D.name);
