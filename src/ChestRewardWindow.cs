@@ -5,7 +5,7 @@ using UnityEngine;
 /// Chest opening window. OpenWindow shows the closed chest; a tap plays the opening animation,
 /// whose event (AnimConector.RewardAfterTap) calls AfterTap: the chest's rewards are rolled for the
 /// player's level, shown in the reward slots and granted (items into the backpack, gold and
-/// diamonds into the stats), and the save is written.
+/// diamonds into the stats), the chest is counted as opened, and the save is written.
 /// </summary>
 public class ChestRewardWindow : MonoBehaviour {
 	public Animator anim;
@@ -64,6 +64,8 @@ public class ChestRewardWindow : MonoBehaviour {
 				}
 			}
 		}
+		persistence.SaveData.Statistics[(int)GameStatsType.ChestsOpened]++;
+		AchievementsManager.TriggerAchievement(AchivementType.Open100Chests);
 		ShowRewards();
 		btnClose.SetActive(true);
 		persistence.Save();

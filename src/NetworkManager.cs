@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Duel matchmaking through Photon: connects, looks for a random open room (creating one for two
-/// when none is open) and, joining a full room, starts the duel on the Board scene. Stopping
+/// when none is open) and, once the room is full, starts the duel on the Board scene. Stopping
 /// the search leaves the room.
 /// </summary>
 public class NetworkManager : MonoBehaviour {
@@ -37,15 +37,32 @@ public class NetworkManager : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// A room created for a search that was stopped meanwhile is left.
+	/// </summary>
 	public void OnJoinedRoom() {
-		if (isSearching && PhotonNetwork.room.PlayerCount >= maxPlayers) {
-			isSearching = false;
-			AchievementsManager.TriggerAchievement(AchivementType.TryMultiplayer);
-			SceneManager.LoadScene("Board");
+		if (!isSearching) {
+			PhotonNetwork.LeaveRoom();
+		} else {
+			startDuelIfFull();
+		}
+	}
+
+	public void OnPhotonPlayerConnected(PhotonPlayer newPlayer) {
+		if (isSearching) {
+			startDuelIfFull();
 		}
 	}
 
 	public void OnLeftRoom() {
 		isSearching = false;
+	}
+
+	void startDuelIfFull() {
+		if (PhotonNetwork.room.PlayerCount >= maxPlayers) {
+			isSearching = false;
+			AchievementsManager.TriggerAchievement(AchivementType.TryMultiplayer);
+			SceneManager.LoadScene("Board");
+		}
 	}
 }

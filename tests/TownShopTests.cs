@@ -241,16 +241,22 @@ public class TownShopTests : GameTest
 		Assert.False(tr.containerMultiplayer.activeSelf);
 	}
 
-	[Fact]
-	public void InTheLobbyMatchmakingSearchesAndStopLeavesTheRoom()
+	/// <summary>The trophy hall in the lobby, a search just started.</summary>
+	TrophyContainer Search(out NetworkManager net)
 	{
 		var tr = Trophy(300000001);
 		PhotonNetwork.SimulateServer(true);
 		town.menu.OnTownTrophyBtnClick();
 		Host.Run(0.1f);
-		var net = UnityEngine.Object.FindObjectOfType<NetworkManager>();
-
+		net = UnityEngine.Object.FindObjectOfType<NetworkManager>();
 		tr.ShowMultiPlayer();
+		return tr;
+	}
+
+	[Fact]
+	public void InTheLobbyMatchmakingSearchesAndStopLeavesTheRoom()
+	{
+		var tr = Search(out NetworkManager net);
 		Assert.True(net.isSearching && tr.containerMultiplayer.activeSelf);
 		Host.Run(0.1f);
 		Assert.True(PhotonNetwork.inRoom);
@@ -259,6 +265,31 @@ public class TownShopTests : GameTest
 		Host.Run(0.1f);
 		Assert.False(net.isSearching || PhotonNetwork.inRoom || tr.containerMultiplayer.activeSelf);
 		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void StoppingWhileTheRoomIsBeingCreatedLeavesItSoTheNextSearchGoesOn()
+	{
+		var tr = Search(out NetworkManager net);
+		Host.Step();
+		tr.ClickStopSearching();
+		Host.Run(0.1f);
+		Assert.False(PhotonNetwork.inRoom);
+
+		tr.ShowMultiPlayer();
+		Host.Run(0.1f);
+		Assert.True(net.isSearching && PhotonNetwork.inRoom);
+	}
+
+	[Fact]
+	public void TheRoomsCreatorGoesToTheDuelWhenTheOpponentJoins()
+	{
+		Search(out NetworkManager net);
+		Host.Run(0.1f);
+		Assert.True(net.isSearching && PhotonNetwork.inRoom);
+
+		PhotonNetwork.SimulatePlayerJoined("Rival");
+		Assert.Equal("Board", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 	}
 
 	[Fact]

@@ -348,6 +348,36 @@ public class WinAndDuelTests : GameTest
 		Assert.Equal(rewards.Where(r => r.IsMoney()).Sum(r => r.itemCount), Stats.StatsMoney);
 		Assert.Equal(rewards.Where(r => r.IsDiamond()).Sum(r => r.itemCount), Stats.StatsDiamonds);
 		Assert.Equal(items.OrderBy(i => i), PersistenceData.Instance.SaveData.PlyPack.Backpack.Where(i => i > 0).OrderBy(i => i));
+		Assert.Equal(1, PersistenceData.Instance.GetStatisticValue(GameStatsType.ChestsOpened));
 		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheHundredthOpenedChestUnlocksItsAchievement()
+	{
+		Board();
+		UM_GameServiceManager service = SA.Common.Pattern.Singleton<UM_GameServiceManager>.Instance;
+		service.ConnectForTest("Ranger");
+		PersistenceData.Instance.SaveData.Statistics[(int)GameStatsType.ChestsOpened] = 98;
+		window.OpenWindow(70001);
+		window.AfterTap();
+		Assert.Empty(service.UnlockedAchievements);
+
+		window.OpenWindow(70001);
+		window.AfterTap();
+		PersistenceData.Instance.Load();
+		Assert.Equal(100, PersistenceData.Instance.GetStatisticValue(GameStatsType.ChestsOpened));
+		Assert.Equal(new[] { "Open100Chests" }, service.UnlockedAchievements);
+	}
+
+	[Fact]
+	public void BackToTownAfterADuelLeavesTheRoomAndLoadsTown()
+	{
+		Board(0, true);
+		summary.OpenWindow(true);
+		summary.ClickBackToTown();
+		Host.Step();
+		Assert.False(PhotonNetwork.inRoom);
+		Assert.Equal("Town", SceneManager.GetActiveScene().name);
 	}
 }

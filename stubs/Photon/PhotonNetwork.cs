@@ -8,7 +8,7 @@ using UnityEngine;
 /// round trip) by calling PUN's callbacks (OnConnectedToMaster, then OnJoinedLobby, OnFailedToConnectToPhoton,
 /// OnPhotonRandomJoinFailed, OnCreatedRoom, OnJoinedRoom, OnLeftRoom, ...) by name on every script of an
 /// active object, as PUN's SendMessage does. Connecting fails unless a test calls SimulateServer(true); the opponent exists only
-/// through SimulateJoinedRoom, which acts at once.
+/// through SimulateJoinedRoom or SimulatePlayerJoined, which act at once.
 /// </summary>
 public static class PhotonNetwork
 {
@@ -130,6 +130,14 @@ public static class PhotonNetwork
 		}
 		EnterRoom(r);
 		if (asMaster) r.Players.Add(new PhotonPlayer(2, opponentName));
+	}
+
+	/// <summary>Test hook: an opponent joins the current room (OnPhotonPlayerConnected at once).</summary>
+	public static void SimulatePlayerJoined(string opponentName)
+	{
+		PhotonPlayer player = new PhotonPlayer(NextId(room), opponentName);
+		room.Players.Add(player);
+		Engine.Broadcast("OnPhotonPlayerConnected", player);
 	}
 
 	/// <summary>Test hook: an event from player senderId arrives (OnEventCall at once).</summary>
