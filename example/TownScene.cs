@@ -1,14 +1,29 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The engine's part for the Town scene: creates its objects and wires them as the scene file would (a fresh save
-/// folder, as a new install), runs frames, and prints what clicks in the baker, blacksmith, mage and hero rooms did.
+/// The engine's part for the Town scene: creates its objects and wires them as the scene file would, runs
+/// frames, and prints what the first visit's intro and clicks in the baker, blacksmith, mage and hero rooms did.
 /// </summary>
 public static class TownScene
 {
-	static GameObject Child(GameObject parent, string name) { GameObject go = new GameObject(name); go.transform.SetParent(parent.transform, false); return go; }
+	/// <summary>The Town scene's parts that its scripts are reached through; the rooms hang on menu.</summary>
+	public sealed class Town
+	{
+		public GameObject root;
+		public PersistenceData data;
+		public Holder holder;
+		public BackpackLogic backpack;
+		public ContainerMapMenuLogic menu;
+		public DialogBox talk;
+		public SndManager snd;
+		public IntroScenesManager intro;
+	}
+
+	/// <summary>A new object under parent (local position zero).</summary>
+	public static GameObject Child(GameObject parent, string name) { GameObject go = new GameObject(name); go.transform.SetParent(parent.transform, false); return go; }
 
 	/// <summary>Gives each unset GameObject or UILabel field of c a child object of that name, as the scene file does.</summary>
 	static void Fill(Component c)
@@ -20,12 +35,14 @@ public static class TownScene
 			}
 	}
 
-	static T Room<T>(GameObject root, string line) where T : TownRoomBaseContainer
+	/// <summary>A closed room under root with its buttons and, given lines, one dialog of them.</summary>
+	public static T Room<T>(GameObject root, params string[] lines) where T : TownRoomBaseContainer
 	{
 		T room = Child(root, typeof(T).Name).AddComponent<T>();
 		room.buttonsContainer = Child(room.gameObject, "Buttons");
 		room.characterDialogs = ScriptableObject.CreateInstance<CharacterDialogs>();
-		room.characterDialogs.dialogs.Add(new DialogInfo { dialogElems = { new DialogElem { text = line }, new DialogElem { text = "Farewell." } } });
+		if (lines.Length > 0)
+			room.characterDialogs.dialogs.Add(new DialogInfo { dialogElems = Array.ConvertAll(lines, l => new DialogElem { text = l }).ToList() });
 		room.gameObject.SetActive(false);
 		return room;
 	}
@@ -44,52 +61,56 @@ public static class TownScene
 
 	static UILabel Label(GameObject parent, string name) { return Child(parent, name).AddComponent<UILabel>(); }
 
-	static void Escape() { Host.SetKey(KeyCode.Escape, true); Host.Step(); Host.SetKey(KeyCode.Escape, false); Host.Step(); }
+	/// <summary>The player presses and releases the back key, a frame each.</summary>
+	public static void Escape() { Host.SetKey(KeyCode.Escape, true); Host.Step(); Host.SetKey(KeyCode.Escape, false); Host.Step(); }
 
-	public static void Run()
+	/// <summary>
+	/// Creates the scene's objects: GameManager with its preset assets, the UI root with the save, player, sounds,
+	/// backpack (six slots; five inventory slots at x = 60 * index, 2 to 4 the magic slots), Holder, the map menu
+	/// with the shared talk box, the baker, blacksmith, hero and mage rooms (closed), and the intro (fader, camera,
+	/// subtitles, no intro scenes). more runs inside the same build, before Awake, to add parts. No frame runs: the
+	/// save may still be changed, the backpack loads it in Start and the menu starts the intro on a first visit.
+	/// </summary>
+	public static Town Build(Action<Town> more = null)
 	{
-		Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "TownScene" + Guid.NewGuid().ToString("N"));
-		Host.SetScreen(1280, 720);
 		GameObject itemPrefab = Host.CreatePrefab("Item");
 		itemPrefab.AddComponent<UI2DSprite>(); itemPrefab.AddComponent<GameItem>();
-
-		ContainerMapMenuLogic menu = null; BakerContainer baker = null; BlacksmithContainer smith = null;
-		MageContainer mage = null; HeroContainer hero = null; BackpackLogic pack = null;
+		Town t = new Town();
 		Host.Build(() => {
 			GameManager gm = new GameObject("GameManager").AddComponent<GameManager>();
-			gm.disableIntro = true;
 			gm.playerSkillsPresets = Resources.Load<PlayerSkillsPresets>("PlayerSkillsPresets");
 			gm.itemsPresetsManager = Resources.Load<ItemsPresetsManager>("ItemsPresetsManager");
 			gm.chestRewardLogic = Resources.Load<ChestRewardLogic>("ChestRewardLogic");
-			GameObject root = new GameObject("UI Root");
+			GameObject root = t.root = new GameObject("UI Root");
 			root.AddComponent<UIPanel>();
-			Child(root, "PersistenceData").AddComponent<PersistenceData>();
+			t.data = Child(root, "PersistenceData").AddComponent<PersistenceData>();
 			Child(root, "Player").AddComponent<PlayerLogic>();
-			SndManager snd = Child(root, "SndManager").AddComponent<SndManager>();
+			SndManager snd = t.snd = Child(root, "SndManager").AddComponent<SndManager>();
 			foreach (var f in typeof(SndManager).GetFields())
 				if (f.FieldType == typeof(AudioSource)) f.SetValue(snd, snd.gameObject.AddComponent<AudioSource>());
-			pack = Child(root, "Backpack").AddComponent<BackpackLogic>();
+			BackpackLogic pack = t.backpack = Child(root, "Backpack").AddComponent<BackpackLogic>();
 			pack.ItemPrefab = itemPrefab;
 			pack.inventoryContainer = Child(root, "Inventory");
 			for (int i = 0; i < 6; i++) {
 				Child(pack.gameObject, "Slot" + i).AddComponent<BackpackDragAndDropContainer>();
 				if (i < 5) Child(pack.inventoryContainer, "Slot" + i).AddComponent<BackpackDragAndDropContainer>().transform.localPosition = new Vector3(60 * i, 0, 0);
 			}
-			Holder holder = Child(root, "Holder").AddComponent<Holder>(); holder.backpackLogic = pack;
-			menu = Child(root, "ContainerMapMenu").AddComponent<ContainerMapMenuLogic>();
+			Holder holder = t.holder = Child(root, "Holder").AddComponent<Holder>();
+			holder.backpackLogic = pack;
+			ContainerMapMenuLogic menu = t.menu = Child(root, "ContainerMapMenu").AddComponent<ContainerMapMenuLogic>();
 			Fill(menu);
-			DialogBox talk = menu.containerTalk.AddComponent<DialogBox>();
+			DialogBox talk = t.talk = menu.containerTalk.AddComponent<DialogBox>();
 			talk.label = Label(talk.gameObject, "Label");
 			talk.btnDialog = Child(talk.gameObject, "BtnDialog").AddComponent<UIButton>();
 			Child(talk.gameObject, "Frame").AddComponent<UIWidget>().width = 600;
 			menu.containerTalk.SetActive(false);
-			baker = menu.containerBaker = Room<BakerContainer>(root, "Fresh bread, hero!");
+			BakerContainer baker = menu.containerBaker = Room<BakerContainer>(root, "Fresh bread, hero!", "Farewell.");
 			baker.tweenPos = Character(baker.gameObject, out baker.talkCloud);
 			baker.BtnBake = Child(baker.buttonsContainer, "BtnBake");
 			baker.fbTxt = Label(Child(baker.buttonsContainer, "BtnFB"), "Label");
 			baker.loafContainer = Child(baker.gameObject, "Loafs").AddComponent<LoafsContainer>();
 			Fill(baker.loafContainer.displayBread = Child(baker.loafContainer.gameObject, "Bread").AddComponent<DisplayBread>());
-			smith = menu.containerBlacksmith = Room<BlacksmithContainer>(root, "Steel for steel.");
+			BlacksmithContainer smith = menu.containerBlacksmith = Room<BlacksmithContainer>(root, "Steel for steel.", "Farewell.");
 			smith.tweenPos = Character(smith.gameObject, out _);
 			smith.containerBackpack = pack.gameObject;
 			smith.containerInventory = pack.inventoryContainer;
@@ -99,23 +120,46 @@ public static class TownScene
 			holder.blacksmithUpgradeLogic.ItemPrefab = itemPrefab;
 			for (int i = 0; i < 4; i++)
 				Child(i < 2 ? smith.blacksmithItems : smith.blacksmithUpgrade, "Slot" + i % 2).AddComponent<BackpackDragAndDropContainer>();
-			hero = menu.containerHero = Room<HeroContainer>(root, "");
+			HeroContainer hero = menu.containerHero = Room<HeroContainer>(root);
 			hero.backpackContainer = pack.gameObject;
 			hero.inventoryContainer = pack.inventoryContainer;
 			hero.realMageSlotsParent = pack.inventoryContainer.transform;
-			pack.gameObject.AddComponent<AspectPosition>().position16x9 = new Vector3(-26.7f, 19.2f, 0f);
-			pack.inventoryContainer.AddComponent<AspectPosition>().position16x9 = new Vector3(-206f, 17f, 0f);
+			AspectPosition packPlace = pack.gameObject.AddComponent<AspectPosition>();
+			(packPlace.position16x9, packPlace.position4x3) = (new Vector3(-26.7f, 19.2f, 0f), new Vector3(-14f, 19f, 0f));
+			AspectPosition inventoryPlace = pack.inventoryContainer.AddComponent<AspectPosition>();
+			(inventoryPlace.position16x9, inventoryPlace.position4x3) = (new Vector3(-206f, 17f, 0f), new Vector3(-187f, 17f, 0f));
 			ContainerPlayer player = Child(hero.gameObject, "Player").AddComponent<ContainerPlayer>();
 			player.playerPhoto = player.gameObject.AddComponent<UI2DSprite>();
 			Fill(player);
-			mage = menu.containerMage = Room<MageContainer>(root, "Magic has a price.");
+			MageContainer mage = menu.containerMage = Room<MageContainer>(root, "Magic has a price.", "Farewell.");
 			mage.tweenPos = Character(mage.gameObject, out mage.talkCloud);
 			BackpackMageSlots slots = mage.backpackMageSlots = Child(mage.gameObject, "MageSlots").AddComponent<BackpackMageSlots>();
 			slots.heroContainer = hero;
 			slots.mageLogic = Child(mage.gameObject, "MageLogic").AddComponent<MageLogic>();
 			Fill(slots); Fill(mage);
 			slots.gameObject.SetActive(false);
+			IntroScenesManager intro = t.intro = Child(root, "Intro").AddComponent<IntroScenesManager>();
+			intro.faderTweenAlpha = Child(intro.gameObject, "Fader").AddComponent<TweenAlpha>();
+			intro.faderTweenAlpha.gameObject.AddComponent<SpriteRenderer>();
+			intro.cam = Child(intro.gameObject, "IntroCamera").AddComponent<Camera>();
+			intro.cam.gameObject.AddComponent<Animator>();
+			intro.cam.gameObject.AddComponent<IntroCameraAnim>();
+			intro.TxtIntro = Label(root, "TxtIntro");
+			if (more != null) more(t);
 		});
+		return t;
+	}
+
+	public static void Run()
+	{
+		Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "TownScene" + Guid.NewGuid().ToString("N"));
+		Host.SetScreen(1280, 720);
+		Town town = Build();
+		ContainerMapMenuLogic menu = town.menu; BackpackLogic pack = town.backpack;
+		BakerContainer baker = menu.containerBaker; BlacksmithContainer smith = menu.containerBlacksmith;
+		MageContainer mage = menu.containerMage; HeroContainer hero = menu.containerHero;
+		town.intro.onFinishIntro = () => Console.WriteLine("First visit: the intro ran (no intro scenes here), straight to town: map shown "
+			+ menu.containerTown.activeSelf + ", HUD shown " + menu.menuHudTop.activeSelf);
 		// A player's save: a sword in the backpack, a dagger on the upgrade bench, a fireball in magic slot 1.
 		SaveData save = PersistenceData.Instance.SaveData;
 		(save.PlyPack.Backpack[0], save.PlyPack.BlacksmithUpgrade[0], save.PlyPack.Inventory[2], save.PlyStats.StatsMoney) = (100010001, 100010002, 300000001, 150);
@@ -125,7 +169,7 @@ public static class TownScene
 		Console.WriteLine("Baker: cloud \"" + baker.talkCloud.label.text + "\", bake button " + baker.BtnBake.activeSelf + ", social prize \"" + baker.fbTxt.text + "\"");
 		baker.OnShowTalk();
 		Host.Run(1.1f);
-		DialogBox talkBox = menu.containerTalk.GetComponent<DialogBox>();
+		DialogBox talkBox = town.talk;
 		Console.Write("  talk: \"" + talkBox.label.text + "\", baker slid to x=" + baker.tweenPos.transform.localPosition.x);
 		talkBox.OnBtnDialog();
 		talkBox.OnBtnDialog();

@@ -113,6 +113,11 @@ public class BackpackLogic : MonoBehaviour {
 	public void AddItemPrefab (int itemId, int slotId, int level, bool isInventory) {
 		Initialize ();
 
+		// An id with no item preset (logged by ItemsLogic) leaves the slot empty.
+		if (ItemsLogic.Instance.GetItem (itemId) == null) {
+			return;
+		}
+
 		BackpackDragAndDropContainer slot = isInventory ? InventorySlots [slotId] : ItemSlots [slotId];
 		GameObject itemObj = NGUITools.AddChild (slot.gameObject, ItemPrefab);
 		GameItem gameItem = itemObj.GetComponent<GameItem> ();

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Town menu: the map with its room buttons, the HUD, the intro's hold-to-skip and tap-to-play
 /// hints, the shared talk and level containers and the item popup. A room button closes every
-/// room and opens its own.
+/// room and opens its own. The first Town visit starts the intro.
 /// </summary>
 public class ContainerMapMenuLogic : MonoBehaviourSingleton<ContainerMapMenuLogic> {
 	public GameObject menuHudTop;
@@ -24,6 +24,18 @@ public class ContainerMapMenuLogic : MonoBehaviourSingleton<ContainerMapMenuLogi
 	public HeroContainer containerHero;
 	public TavernContainer containerTavern;
 	public TrophyContainer containerTrophy;
+
+	/// <summary>
+	/// The first Town visit plays the intro; later visits do not.
+	/// </summary>
+	void Start() {
+		GameManager gameManager = ASingleton<GameManager>.Instance;
+		if (gameManager.playIntro) {
+			gameManager.playIntro = false;
+			gameManager.isFirstTimeTownScene = false;
+			MonoBehaviourSingleton<IntroScenesManager>.Instance.Initialize();
+		}
+	}
 
 	/// <summary>
 	/// Back to the town map with every room closed.

@@ -73,14 +73,18 @@ public class PersistenceData : MonoBehaviourSingleton<PersistenceData>
 	}
 
 	/// <summary>
-	/// Unlocks the hero and saves; the tavern, the one caller, passes unlocked and save true.
+	/// Unlocks or locks the hero, and saves when asked.
 	/// </summary>
 	public void SetHeroUnlocked(int heroId, bool unlocked, bool save)
 	{
-		if (!IsHeroUnlocked(heroId)) {
+		if (!unlocked) {
+			SaveData.UnlockedHeroes.Remove(heroId);
+		} else if (!IsHeroUnlocked(heroId)) {
 			SaveData.UnlockedHeroes.Add(heroId);
 		}
-		Save();
+		if (save) {
+			Save();
+		}
 	}
 
 	public int GetHeroUnlockedCount()

@@ -123,7 +123,7 @@ public class GameManagerTests : GameTest
 	}
 
 	[Fact]
-	public void DailyChestOpensThePopupOnceADayAndReschedulesTheFreeChestPush()
+	public void DailyChestPopupOnceADayReschedulesTheFreeChestPushAndItsButtonOpensTheFreeChest()
 	{
 		GameManager gm = Scene();
 		LocalPushNotify.Instance.ScheduleFreeChest();
@@ -140,9 +140,11 @@ public class GameManagerTests : GameTest
 		PersistenceData.Instance.Load();
 		Assert.Equal(DateTime.Now.DayOfYear, PersistenceData.Instance.SaveData.PlyStats.LastDayReward);
 
-		popup.gameObject.SetActive(false);
+		popup.OnOpenChest();
+		Assert.False(popup.gameObject.activeSelf);
 		Host.Run(3f);
 		Assert.False(popup.gameObject.activeSelf);
+		Assert.True(window.IsOpen());
 		Assert.Single(UM_NotificationController.Instance.Scheduled);
 		Assert.Empty(Host.Exceptions);
 	}

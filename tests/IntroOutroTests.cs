@@ -3,27 +3,19 @@ using SA.Common.Pattern;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
-using static TownSetup;
+using static TownScene;
 
 public class IntroOutroTests : GameTest
 {
 	Town town;
 
-	/// <summary>The Town core with the intro manager (fader, animated camera, subtitle label) and the intro scene
-	/// prefabs it loads from Resources/IntroScenes.</summary>
+	/// <summary>The Town scene's first visit, with the intro scene prefabs it loads from Resources/IntroScenes; its
+	/// first frame has started the intro.</summary>
 	IntroScenesManager Intro(params int[] scenes)
 	{
-		IntroScenesManager intro = null;
-		town = Build(more: t => {
-			intro = Child(t.root, "Intro").AddComponent<IntroScenesManager>();
-			intro.faderTweenAlpha = Child(intro.gameObject, "Fader").AddComponent<TweenAlpha>();
-			intro.faderTweenAlpha.gameObject.AddComponent<SpriteRenderer>();
-			intro.cam = Make<Camera>("Camera");
-			intro.cam.gameObject.AddComponent<Animator>();
-			intro.cam.gameObject.AddComponent<IntroCameraAnim>();
-			intro.TxtIntro = Child(t.root, "TxtIntro").AddComponent<UILabel>();
-			intro.scenesToLoad.AddRange(scenes);
-		});
+		town = Build();
+		IntroScenesManager intro = town.intro;
+		intro.scenesToLoad.AddRange(scenes);
 		foreach (int i in scenes)
 		{
 			GameObject prefab = Host.CreatePrefab("scene_" + i);
@@ -47,9 +39,8 @@ public class IntroOutroTests : GameTest
 	[Fact]
 	public void IntroPlaysItsScenesAndTheCameraAnimationEndsInTown()
 	{
-		Localization.language = "Polish [PL]";
+		PlayerPrefs.SetString("Language", "Polish [PL]");
 		IntroScenesManager intro = Intro(1, 2);
-		intro.Initialize();
 		GameObject first = intro.scenes[0].gameObject, second = intro.scenes[1].gameObject;
 		Assert.True(town.snd.themeIntroMusic.isPlaying);
 		Assert.False(town.menu.menuHudTop.activeSelf || town.menu.menuHudBottom.activeSelf);
@@ -82,22 +73,25 @@ public class IntroOutroTests : GameTest
 	}
 
 	[Fact]
-	public void IntroWithoutScenesGoesStraightToTown()
+	public void TheFirstTownVisitRunsTheIntroStraightToTownWithoutScenesAndALaterVisitDoesNot()
 	{
-		IntroScenesManager intro = Intro();
-		bool finished = false;
-		intro.onFinishIntro = () => finished = true;
-		intro.Initialize();
+		int finished = 0;
+		Host.RegisterScene("Town", () => town = Build(t => t.intro.onFinishIntro = () => finished++));
+		SceneManager.LoadScene("Town");
+		Host.Step();
+		Assert.Equal(1, finished);
+		AssertInTown(town.intro);
 
-		Assert.True(finished);
-		AssertInTown(intro);
+		SceneManager.LoadScene("Town");
+		Host.Step();
+		Assert.Equal(1, finished);
+		Assert.False(ASingleton<GameManager>.Instance.playIntro || ASingleton<GameManager>.Instance.isFirstTimeTownScene);
 	}
 
 	[Fact]
 	public void HoldingFire1OverHalfASecondSkipsTheIntroAndAReleaseResetsTheTimer()
 	{
 		IntroScenesManager intro = Intro(1, 2);
-		intro.Initialize();
 		GameObject first = intro.scenes[0].gameObject;
 		int restores = 0;
 		Action<UM_BaseResult> onRestore = r => restores++;

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 using Xunit;
-using static TownSetup;
+using static TownScene;
 
 public class ServicesTests : GameTest
 {

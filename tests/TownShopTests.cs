@@ -3,7 +3,7 @@ using System.Linq;
 using SA.Common.Pattern;
 using UnityEngine;
 using Xunit;
-using static TownSetup;
+using static TownScene;
 
 public class TownShopTests : GameTest
 {
@@ -182,7 +182,6 @@ public class TownShopTests : GameTest
 			t.holder.containerPopupMsg.gameObject.SetActive(false);
 		});
 		town.data.SaveData.PlyPack.Inventory[2] = magicItem;
-		ASingleton<GameManager>.Instance.playerSkillsPresets = Resources.Load<PlayerSkillsPresets>("PlayerSkillsPresets");
 		Host.Step();
 		return tr;
 	}
@@ -545,7 +544,6 @@ public class TownShopTests : GameTest
 	ItemShopTime Shop(int gold, int itemId = 102050016, int bought = 3)
 	{
 		town = Build();
-		ASingleton<GameManager>.Instance.itemsPresetsManager = ItemsLogic.Instance.PresetsManager;
 		ItemShopTime row = null;
 		Host.Build(() => {
 			town.menu.popupItem = Wire(Add<PopupItem>(town.root, "PopupItem"));

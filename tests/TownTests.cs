@@ -4,121 +4,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using CT = BackpackDragAndDropContainer.CONTAINER_TYPE;
-using static TownSetup;
+using static TownScene;
 
 public class TownTests : GameTest
 {
 	const int Sword = 100010001, Dagger = 100010002, Fireball = 300000001;
-
-	/// <summary>The Town core with one room (or other part) made by `make` inside its build.</summary>
-	static (Town, T) With<T>(Func<Town, T> make, int backpackSlots = 4) where T : class
-	{
-		T made = null;
-		Town t = Build(backpackSlots, town => made = make(town));
-		return (t, made);
-	}
-
-	static T Room<T>(Town t, params string[] lines) where T : TownRoomBaseContainer
-	{
-		T room = Child(t.root, typeof(T).Name).AddComponent<T>();
-		room.buttonsContainer = Child(room.gameObject, "Buttons");
-		room.characterDialogs = ScriptableObject.CreateInstance<CharacterDialogs>();
-		if (lines.Length > 0)
-			room.characterDialogs.dialogs.Add(new DialogInfo { dialogElems = lines.Select(l => new DialogElem { text = l }).ToList() });
-		return room;
-	}
-
-	static TweenPosition Character(GameObject room)
-	{
-		TweenPosition tween = Child(room, "Character").AddComponent<TweenPosition>();
-		tween.gameObject.AddComponent<UIWidget>();
-		tween.enabled = false;
-		return tween;
-	}
-
-	static TalkCloud Cloud(GameObject room)
-	{
-		TalkCloud cloud = Child(room, "TalkCloud").AddComponent<TalkCloud>();
-		cloud.label = Child(cloud.gameObject, "Label").AddComponent<UILabel>();
-		cloud.textKey = "free";
-		return cloud;
-	}
-
-	static BakerContainer Baker(Town t)
-	{
-		BakerContainer baker = Room<BakerContainer>(t, "Fresh bread!", "Come again.");
-		baker.tweenPos = Character(baker.gameObject);
-		baker.talkCloud = Cloud(baker.gameObject);
-		baker.BtnBake = Child(baker.buttonsContainer, "BtnBake");
-		baker.fbTxt = Child(Child(baker.buttonsContainer, "BtnFB"), "Label").AddComponent<UILabel>();
-		baker.loafContainer = Child(baker.gameObject, "Loafs").AddComponent<LoafsContainer>();
-		baker.loafContainer.displayBread = Child(baker.loafContainer.gameObject, "Bread").AddComponent<DisplayBread>();
-		baker.loafContainer.displayBread.label = baker.loafContainer.displayBread.gameObject.AddComponent<UILabel>();
-		return baker;
-	}
-
-	static BlacksmithContainer Smith(Town t)
-	{
-		BlacksmithContainer smith = Room<BlacksmithContainer>(t);
-		smith.tweenPos = Character(smith.gameObject);
-		smith.containerBackpack = t.backpack.gameObject;
-		smith.containerInventory = t.backpack.inventoryContainer;
-		smith.blacksmithItems = Child(smith.gameObject, "Items");
-		smith.blacksmithItems.AddComponent<BlacksmithLogic>().ItemPrefab = t.backpack.ItemPrefab;
-		smith.blacksmithUpgrade = Child(smith.gameObject, "Upgrade");
-		t.holder.blacksmithUpgradeLogic = smith.blacksmithUpgrade.AddComponent<BlacksmithUpgradeLogic>();
-		t.holder.blacksmithUpgradeLogic.ItemPrefab = t.backpack.ItemPrefab;
-		for (int i = 0; i < 3; i++)
-			Child(i < 2 ? smith.blacksmithUpgrade : smith.blacksmithItems, "Slot" + i).AddComponent<BackpackDragAndDropContainer>();
-		Child(smith.blacksmithItems, "Slot3").AddComponent<BackpackDragAndDropContainer>();
-		return smith;
-	}
-
-	static HeroContainer Hero(Town t)
-	{
-		Child(t.root, "Player").AddComponent<PlayerLogic>();
-		HeroContainer hero = Room<HeroContainer>(t);
-		hero.backpackContainer = t.backpack.gameObject;
-		hero.inventoryContainer = t.backpack.inventoryContainer;
-		hero.realMageSlotsParent = t.backpack.inventoryContainer.transform;
-		t.backpack.gameObject.AddComponent<AspectPosition>().position4x3 = new Vector3(-14, 19, 0);
-		t.backpack.inventoryContainer.AddComponent<AspectPosition>().position4x3 = new Vector3(-187, 17, 0);
-		ContainerPlayer player = Child(hero.gameObject, "ContainerPlayer").AddComponent<ContainerPlayer>();
-		player.playerPhoto = player.gameObject.AddComponent<UI2DSprite>();
-		player.labelName = Child(player.gameObject, "Name").AddComponent<UILabel>();
-		player.labelLevel = Child(player.gameObject, "Level").AddComponent<UILabel>();
-		player.labelMoney = Child(player.gameObject, "Money").AddComponent<UILabel>();
-		player.labelDiamonds = Child(player.gameObject, "Diamonds").AddComponent<UILabel>();
-		return hero;
-	}
-
-	static MageContainer Mage(Town t, HeroContainer hero)
-	{
-		MageContainer mage = Room<MageContainer>(t, "Magic!");
-		mage.tweenPos = Character(mage.gameObject);
-		mage.talkCloud = Cloud(mage.gameObject);
-		mage.containerMageItems = Child(mage.gameObject, "MageItems");
-		BackpackMageSlots slots = mage.backpackMageSlots = Child(mage.gameObject, "MageSlots").AddComponent<BackpackMageSlots>();
-		slots.heroContainer = hero;
-		slots.mageLogic = Child(mage.gameObject, "MageLogic").AddComponent<MageLogic>();
-		slots.mageSlotFake_1 = Child(slots.gameObject, "Fake1");
-		slots.mageSlotFake_2 = Child(slots.gameObject, "Fake2");
-		slots.mageSlotFake_3 = Child(slots.gameObject, "Fake3");
-		slots.labelItem_1 = Child(slots.gameObject, "Label1").AddComponent<UILabel>();
-		slots.labelItem_2 = Child(slots.gameObject, "Label2").AddComponent<UILabel>();
-		slots.labelItem_3 = Child(slots.gameObject, "Label3").AddComponent<UILabel>();
-		slots.mageSlotFake_2.transform.localPosition = new Vector3(0, -100, 0);
-		slots.mageSlotFake_3.transform.localPosition = new Vector3(0, -200, 0);
-		return mage;
-	}
-
-	static void Escape()
-	{
-		Host.SetKey(KeyCode.Escape, true);
-		Host.Step();
-		Host.SetKey(KeyCode.Escape, false);
-		Host.Step();
-	}
 
 	static SaveData Saved()
 	{
@@ -141,6 +31,7 @@ public class TownTests : GameTest
 		finally { Console.SetOut(console); Host.PersistentDataPath = dir; }
 		string printed = output.ToString();
 
+		Assert.Contains("First visit: the intro ran (no intro scenes here), straight to town: map shown True", printed);
 		Assert.Contains("social page clicked twice: diamonds 20", printed);
 		Assert.Contains("upgraded dagger -> backpack slot 1, item 100010002 level 1, bench empty True", printed);
 		Assert.Contains("Magic Fireball\", back key -> slot under Inventory", printed);
@@ -150,8 +41,8 @@ public class TownTests : GameTest
 	[Fact]
 	public void RoomOpensAndItsFirstDialogPagesInTheSharedTalkBoxAndClosesOnTheLastElement()
 	{
-		var (t, room) = With(town => Room<TownRoomBaseContainer>(town, "one", "two"));
-		room.gameObject.SetActive(false);
+		TownRoomBaseContainer room = null;
+		Town t = Build(town => room = Room<TownRoomBaseContainer>(town.root, "one", "two"));
 		room.buttonsContainer.SetActive(false);
 
 		room.OpenContainer();
@@ -187,7 +78,8 @@ public class TownTests : GameTest
 	[Fact]
 	public void RoomWithoutDialogsLogsAndStaysAsItIs()
 	{
-		var (t, room) = With(town => Room<TownRoomBaseContainer>(town));
+		TownRoomBaseContainer room = null;
+		Town t = Build(town => room = Room<TownRoomBaseContainer>(town.root));
 
 		room.OnShowTalk();
 		Assert.Contains(Host.Logs, l => l.Contains("No dialogs to show in"));
@@ -200,7 +92,8 @@ public class TownTests : GameTest
 	[InlineData(true, true)]
 	public void BakerOpensAtRestWithLoafsClosedBakeButtonForNonSubscribersAndPrizeUntilClaimed(bool subscriber, bool prizeClaimed)
 	{
-		var (t, baker) = With(Baker);
+		Town t = Build();
+		BakerContainer baker = t.menu.containerBaker;
 		t.data.SaveData.PlyStats.IsSubscribe = subscriber;
 		t.data.SaveData.PlyStats.FBPrize = prizeClaimed;
 		baker.tweenPos.transform.localPosition = new Vector3(-300, 0, 0);
@@ -208,7 +101,7 @@ public class TownTests : GameTest
 		baker.OpenContainer();
 		Assert.Equal(Vector3.zero, baker.tweenPos.transform.localPosition);
 		Assert.False(baker.loafContainer.gameObject.activeSelf);
-		Assert.Equal("Free", baker.talkCloud.label.text);
+		Assert.Equal(Localization.Get("notification3"), baker.talkCloud.label.text);
 		Assert.Equal(!subscriber, baker.BtnBake.activeSelf);
 		Assert.Equal("20 Free", baker.fbTxt.text);
 		Assert.Equal(!prizeClaimed, baker.fbTxt.transform.parent.gameObject.activeSelf);
@@ -217,7 +110,8 @@ public class TownTests : GameTest
 	[Fact]
 	public void SocialPrizeIsGrantedOnceSavedAndLoggedWhileThePageOpensEachTime()
 	{
-		var (t, baker) = With(Baker);
+		Town t = Build();
+		BakerContainer baker = t.menu.containerBaker;
 		baker.OpenContainer();
 
 		baker.OnFBClick();
@@ -236,8 +130,10 @@ public class TownTests : GameTest
 	[Fact]
 	public void BakePanelOpensAndTheLastBackListenerClosesItFirst()
 	{
-		var (t, baker) = With(Baker);
+		Town t = Build();
+		BakerContainer baker = t.menu.containerBaker;
 		t.data.SaveData.PlyStats.Bread = 7;
+		Host.Step();
 		baker.OpenContainer();
 
 		baker.OnShowBake();
@@ -266,13 +162,15 @@ public class TownTests : GameTest
 	public void BakerSlidesBetweenTheScreenAndDialogLeftSidesAndBackWhenTheDialogCloses()
 	{
 		Host.SetScreen(1000, 600);
-		var (t, baker) = With(Baker);
+		Town t = Build();
+		BakerContainer baker = t.menu.containerBaker;
+		Host.Step();
 		baker.OpenContainer();
 
 		baker.OnShowTalk();
 		Assert.False(baker.talkCloud.gameObject.activeSelf);
 		Host.Run(1.1f);
-		Assert.Equal(-280f, baker.tweenPos.transform.localPosition.x, 3);
+		Assert.Equal(-380f, baker.tweenPos.transform.localPosition.x, 3);
 
 		t.talk.OnBtnDialog();
 		t.talk.OnBtnDialog();
@@ -284,7 +182,7 @@ public class TownTests : GameTest
 	[Fact]
 	public void BlacksmithOpensPanelsWithBackpackAndInventoryPlacedByAspect()
 	{
-		var (_, smith) = With(Smith);
+		BlacksmithContainer smith = Build().menu.containerBlacksmith;
 		smith.OpenContainer();
 		Assert.Equal(new Vector3(-26.7f, 19.2f, 0f), smith.containerBackpack.transform.localPosition);
 		Assert.Equal(new Vector3(-206f, 17f, 0f), smith.containerInventory.transform.localPosition);
@@ -302,15 +200,17 @@ public class TownTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(4, true)]
-	[InlineData(1, false)]
-	public void UpgradeMovesALevelHigherCopyToAFreeBackpackSlotUnlessTheBackpackIsFull(int backpackSlots, bool upgraded)
+	[InlineData(1, true)]
+	[InlineData(6, false)]
+	public void UpgradeMovesALevelHigherCopyToAFreeBackpackSlotUnlessTheBackpackIsFull(int swords, bool upgraded)
 	{
-		var (t, smith) = With(Smith, backpackSlots);
+		Town t = Build();
+		BlacksmithContainer smith = t.menu.containerBlacksmith;
 		PlayerBackpack pack = t.data.SaveData.PlyPack;
-		pack.Backpack[0] = Sword;
+		Array.Fill(pack.Backpack, Sword, 0, swords);
 		pack.BlacksmithUpgrade[0] = Dagger;
 		pack.itemsData.Add(new ItemData(Dagger, 0, 2, CT.BLACKSMITH_UPGRADE));
+		Host.Step();
 		smith.OpenContainer();
 		smith.OnUpgradeOpen();
 		Host.Step();
@@ -337,11 +237,15 @@ public class TownTests : GameTest
 	[Fact]
 	public void BlacksmithSlotsLoadWithTheirItemDataAndSaveBackMovedItemsAndEmptySlots()
 	{
-		var (t, smith) = With(Smith);
+		Town t = Build();
+		BlacksmithContainer smith = t.menu.containerBlacksmith;
 		PlayerBackpack pack = t.data.SaveData.PlyPack;
 		pack.Blacksmith[1] = Sword;
 		pack.itemsData.Add(new ItemData(Sword, 1, 4, CT.BLACKSMITH));
 		BlacksmithLogic logic = smith.blacksmithItems.GetComponent<BlacksmithLogic>();
+		Host.Step();
+		t.menu.OnTownBlacksmithBtnClick();
+		smith.OnStoprageOpen();
 		Host.Step();
 
 		Transform[] slots = smith.blacksmithItems.GetComponentsInChildren<BackpackDragAndDropContainer>(true).Select(s => s.transform).ToArray();
@@ -360,7 +264,8 @@ public class TownTests : GameTest
 	[Fact]
 	public void MageShopMovesMagicSlotsUnderPlaceholdersTracksNamesAndBackPutsThemBack()
 	{
-		var (t, mage) = With(town => Mage(town, Hero(town)));
+		Town t = Build();
+		MageContainer mage = t.menu.containerMage;
 		t.data.SaveData.PlyPack.Inventory[2] = Fireball;
 		Host.Step();
 		BackpackMageSlots slots = mage.backpackMageSlots;
@@ -391,13 +296,15 @@ public class TownTests : GameTest
 	public void HeroRoomOpensWithStatsMagicSlotsBackAspectPlacesAndPlayerPanelAndTogglesClosed()
 	{
 		Host.SetScreen(1024, 768);
-		var (t, hero) = With(Hero);
+		Town t = Build();
+		HeroContainer hero = t.menu.containerHero;
 		PlyStats stats = t.data.SaveData.PlyStats;
 		(stats.Level, stats.StatsMoney, stats.StatsDiamonds, t.data.SaveData.PlayerName) = (3, 50, 7, "Ann");
 		Host.Step();
+		t.menu.OnTownHeroBtnClick();
+		hero.ToggleContainer();
 		t.backpack.inventoryMagicSlot_1.transform.SetParent(t.root.transform);
 		t.backpack.inventoryMagicSlot_1.transform.localPosition = new Vector3(500, 500, 0);
-		hero.gameObject.SetActive(false);
 
 		hero.ToggleContainer();
 		PlayerLogic player = PlayerLogic.Instance;
@@ -412,5 +319,32 @@ public class TownTests : GameTest
 
 		hero.ToggleContainer();
 		Assert.False(hero.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ASavedItemIdWithoutAPresetLeavesItsSlotEmptyWhileTheOthersLoadAndSave()
+	{
+		Town t = Build();
+		PlayerBackpack pack = t.data.SaveData.PlyPack;
+		(pack.Backpack[0], pack.Backpack[1], pack.Backpack[2]) = (Sword, 999, Dagger);
+		Host.Step();
+
+		Assert.Null(t.backpack.ItemSlots[1].GetComponentInChildren<GameItem>(true));
+		Assert.Equal(Dagger, t.backpack.ItemSlots[2].GetComponentInChildren<GameItem>(true).item.Id);
+		t.backpack.SaveBackpack(true);
+		Assert.Equal(new[] { Sword, 0, Dagger }, Saved().PlyPack.Backpack.Take(3));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void HeroUnlockLocksOrUnlocksAsAskedAndSavesOnlyWhenAsked()
+	{
+		PersistenceData data = Make<PersistenceData>();
+		data.SetHeroUnlocked(3, true, false);
+		Assert.True(data.IsHeroUnlocked(3));
+		Assert.DoesNotContain(3, Saved().UnlockedHeroes);
+
+		data.SetHeroUnlocked(0, false, true);
+		Assert.Equal(new[] { 3 }, Saved().UnlockedHeroes);
 	}
 }
