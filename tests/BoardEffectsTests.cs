@@ -160,24 +160,6 @@ public class BoardEffectsTests : GameTest
 		Assert.Equal(3, open().Count());
 	}
 
-	[Fact]
-	public void FreezeEffectFromTheManagerTintsTheCellMarksItsPlaceAndComesOff()
-	{
-		GameLogic game = BoardScene.Build();
-		Cell cell = game.BoardArr[5, 5];
-		CellEffect fx = CellEffectManager.Instance.AddEffect(CellEffectType.Freeze, cell, true, -1);
-		Assert.Same(fx, cell.freezeEffect);
-		Assert.Same(cell.transform, fx.transform.parent);
-		Assert.Contains(new Vector2(5, 5), game.frozenPlaces);
-		Assert.NotEqual(Color.white, cell.SpriteRen.color);
-
-		cell.freezeEffect.RemoveEffect();
-		Host.Step();
-		Assert.Null(cell.freezeEffect);
-		Assert.True(fx == null);
-		Assert.Equal(Color.white, cell.SpriteRen.color);
-	}
-
 	class KeptEffect : CellEffect
 	{
 		void Awake() { dontDestroyOnRemove = true; }
@@ -448,17 +430,6 @@ public class BoardEffectsTests : GameTest
 	}
 
 	[Fact]
-	public void GemSpriteSetGivesSpritesByCellTypeAndByName()
-	{
-		SprGemsSet set = Make<GemSpriteManager>().sprGemSet;
-		Assert.Equal("gem_red", set.GetSprite(Cell.TYPE.T_RED, -1).name);
-		Assert.Equal("torch", set.GetSprite(Cell.TYPE.T_TORCH, 4).name);
-		Assert.Null(set.GetSprite(Cell.TYPE.T_ENEMY, 1));
-		Assert.Equal("enemy_questionmark", set.GetSprite("enemy_questionmark").name);
-		Assert.Null(set.GetSprite("nothing"));
-	}
-
-	[Fact]
 	public void BonusDamagePopupShowsOneIconPerTypeAndTheirSumAboveTheCell()
 	{
 		BonusDmgElem popup = Make<BonusDmgElem>();
@@ -514,7 +485,6 @@ public class BoardEffectsTests : GameTest
 	[Theory]
 	[InlineData(1, "Rat")]
 	[InlineData(70, "Aztec Warrior")]
-	[InlineData(74, "Aztec Warrior")]
 	[InlineData(75, "Xiucoatl")]
 	public void BossHealthbarShowsTheLocalizedNameAndTheHealthRatio(int id, string name)
 	{

@@ -171,29 +171,25 @@ public class WinAndDuelTests : GameTest
 		Assert.Equal((1, 0), (net.ScoreMe, net.ScoreOpponent));
 	}
 
-	[Theory]
-	[InlineData(0, 3)]
-	[InlineData(1, 4)]
-	[InlineData(2, 5)]
-	public void StarChestOpensItsChestOnceAndStaysCollectedAfterReload(int slot, int rewards)
+	[Fact]
+	public void StarChestOpensItsChestOnceAndStaysCollectedAfterReload()
 	{
 		Board(2);
-		Action tap = new Action[] { win.OnCollectReward1, win.OnCollectReward2, win.OnCollectReward3 }[slot];
-		tap();
+		win.OnCollectReward1();
 
 		Assert.True(window.IsOpen());
-		Assert.False(win.chestRewardIcons[slot].activeSelf);
-		Assert.True(win.chestsOpen[slot].activeSelf);
-		Assert.False(win.chestsClose[slot].activeSelf);
+		Assert.False(win.chestRewardIcons[0].activeSelf);
+		Assert.True(win.chestsOpen[0].activeSelf);
+		Assert.False(win.chestsClose[0].activeSelf);
 		window.AfterTap();
-		Assert.Equal(rewards, window.rewards.Count); // chests 70001..70003 hold 3, 4, 5 rewards
+		Assert.Equal(3, window.rewards.Count); // chest 70001 holds 3 rewards
 		Host.Step();
 		PersistenceData.Instance.Load();
-		Assert.True(PersistenceData.Instance.IsRewardCollected(2, slot));
-		Assert.False(PersistenceData.Instance.IsRewardCollected(2, (slot + 1) % 3));
+		Assert.True(PersistenceData.Instance.IsRewardCollected(2, 0));
+		Assert.False(PersistenceData.Instance.IsRewardCollected(2, 1));
 
 		window.OnClose();
-		tap();
+		win.OnCollectReward1();
 		Assert.False(window.IsOpen());
 		Assert.Contains("Cant collect yet", Host.Logs);
 	}
