@@ -27,7 +27,7 @@ public static class PhotonNetwork
 
 	static ClientState mState = ClientState.PeerCreated;
 	static bool mServerOnline;
-	static readonly PhotonPlayer mLocal = new PhotonPlayer(-1, string.Empty);
+	static readonly PhotonPlayer mLocal = new PhotonPlayer(-1);
 	static readonly List<Action> mPending = new List<Action>();
 	static PhotonHandler mHandler;
 
@@ -125,17 +125,17 @@ public static class PhotonNetwork
 		Room r = new Room();
 		if (!asMaster)
 		{
-			r.Players.Add(new PhotonPlayer(1, opponentName));
+			r.Players.Add(new PhotonPlayer(1));
 			r.MasterClientId = 1;
 		}
 		EnterRoom(r);
-		if (asMaster) r.Players.Add(new PhotonPlayer(2, opponentName));
+		if (asMaster) r.Players.Add(new PhotonPlayer(2));
 	}
 
 	/// <summary>Test hook: an opponent joins the current room (OnPhotonPlayerConnected at once).</summary>
 	public static void SimulatePlayerJoined(string opponentName)
 	{
-		PhotonPlayer player = new PhotonPlayer(NextId(room), opponentName);
+		PhotonPlayer player = new PhotonPlayer(NextId(room));
 		room.Players.Add(player);
 		Engine.Broadcast("OnPhotonPlayerConnected", player);
 	}

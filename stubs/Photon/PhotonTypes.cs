@@ -20,12 +20,10 @@ public enum ClientState
 public class PhotonPlayer
 {
 	public int ID;
-	public string NickName;
 
-	public PhotonPlayer(int id, string nickName)
+	public PhotonPlayer(int id)
 	{
 		ID = id;
-		NickName = nickName;
 	}
 }
 

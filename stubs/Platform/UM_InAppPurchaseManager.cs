@@ -20,8 +20,6 @@ public class UM_BaseResult
 /// <summary>Outcome of one purchase: isSuccess only when it was paid.</summary>
 public class UM_PurchaseResult : UM_BaseResult
 {
-	public UM_InAppProduct product;
-
 	public bool isSuccess { get { return IsSucceeded; } }
 }
 
@@ -70,7 +68,6 @@ public class UM_BillingClient
 	{
 		PurchaseRequests.Add(productId);
 		UM_PurchaseResult result = new UM_PurchaseResult();
-		result.product = GetProductById(productId);
 		result.IsSucceeded = IsConnected && mNextPaid;
 		mNextPaid = false;
 		if (result.IsSucceeded && !mOwned.Contains(productId)) mOwned.Add(productId);

@@ -3,11 +3,10 @@ using System;
 
 namespace UnityEngine
 {
-	/// <summary>Axis-aligned rectangle: x, y, width, height.</summary>
+	/// <summary>Axis-aligned rectangle; the game only builds one to pass to Sprite.Create, which does not read it, so it keeps no values.</summary>
 	[Serializable]
 	public struct Rect
 	{
-		public float x, y, width, height;
-		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public Rect(float x, float y, float width, float height) { }
 	}
 }
