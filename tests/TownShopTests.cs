@@ -287,7 +287,7 @@ public class TownShopTests : GameTest
 		Host.Run(0.1f);
 		Assert.True(net.isSearching && PhotonNetwork.inRoom);
 
-		PhotonNetwork.SimulatePlayerJoined("Rival");
+		PhotonNetwork.SimulatePlayerJoined();
 		Assert.Equal("Board", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 	}
 

@@ -30,7 +30,7 @@ public class WinAndDuelTests : GameTest
 	void Board(int dungeon = 0, bool? master = null)
 	{
 		if (master != null)
-			PhotonNetwork.SimulateJoinedRoom(master.Value, "Rival");
+			PhotonNetwork.SimulateJoinedRoom(master.Value);
 		gm = ASingleton<GameManager>.Instance;
 		gm.dungeonsManager = Resources.Load<DungeonsManager>("DungeonsManager");
 		gm.chestRewardLogic = Resources.Load<ChestRewardLogic>("ChestRewardLogic");

@@ -118,7 +118,7 @@ public static class PhotonNetwork
 	public static void SimulateServer(bool online) { mServerOnline = online; }
 
 	/// <summary>Test hook: straight into a two-player room, without callbacks.</summary>
-	public static void SimulateJoinedRoom(bool asMaster, string opponentName)
+	public static void SimulateJoinedRoom(bool asMaster)
 	{
 		mServerOnline = true;
 		lobby = TypedLobby.Default;
@@ -133,7 +133,7 @@ public static class PhotonNetwork
 	}
 
 	/// <summary>Test hook: an opponent joins the current room (OnPhotonPlayerConnected at once).</summary>
-	public static void SimulatePlayerJoined(string opponentName)
+	public static void SimulatePlayerJoined()
 	{
 		PhotonPlayer player = new PhotonPlayer(NextId(room));
 		room.Players.Add(player);
