@@ -42,7 +42,7 @@ public static class TownScene
 		room.buttonsContainer = Child(room.gameObject, "Buttons");
 		room.characterDialogs = ScriptableObject.CreateInstance<CharacterDialogs>();
 		if (lines.Length > 0)
-			room.characterDialogs.dialogs.Add(new DialogInfo { dialogElems = Array.ConvertAll(lines, l => new DialogElem { text = l }).ToList() });
+			room.characterDialogs.dialogs.Add(new DialogInfo { dialogElems = lines.Select(l => new DialogElem { text = l }).ToList() });
 		room.gameObject.SetActive(false);
 		return room;
 	}
