@@ -51,14 +51,13 @@ public class ANode
     }
 
     /// <summary>
-    /// Returns the step cost through the current ParentNode without storing it, and 0 for a node
-    /// with no parent.
+    /// Returns the step cost through the given parent without storing it, and 0 for no parent.
     /// </summary>
-    public float GetCalculateG()
+    public float GetCalculateG(ANode parent)
     {
-        if (ParentNode == null)
+        if (parent == null)
             return 0;
-        return ParentNode.G + Mathf.Sqrt(Mathf.Pow(LocX - ParentNode.LocX, 2) + Mathf.Pow(LocY - ParentNode.LocY, 2));
+        return parent.G + Mathf.Sqrt(Mathf.Pow(LocX - parent.LocX, 2) + Mathf.Pow(LocY - parent.LocY, 2));
     }
 
     public override string ToString()
@@ -109,8 +108,8 @@ public class AStar : MonoBehaviourSingleton<AStar>
             pos = pos / Declarations.WIDTH_CELL;
             pos.x = Mathf.Max(0, pos.x);
             pos.y = Mathf.Max(0, -pos.y);
-            pos += Vector3.one * Declarations.WIDTH_CELL * 0.5f; 
-            testNodes =  CalcPath(2, 2, (int)pos.x, (int)pos.y, 2);
+            pos += Vector3.one * 0.5f; 
+            testNodes =  CalcPath(2, 2, Mathf.Min((int)pos.x, width - 1), Mathf.Min((int)pos.y, height - 1), 2);
             Debug.Log(pos);
         }
     }
@@ -341,7 +340,7 @@ public class AStar : MonoBehaviourSingleton<AStar>
                 }
                 else
                 {
-                    float calcG = neighbors[i].GetCalculateG();
+                    float calcG = neighbors[i].GetCalculateG(best);
                     if (calcG < neighbors[i].G)
                     {
                         neighbors[i].ParentNode = best;

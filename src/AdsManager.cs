@@ -85,8 +85,6 @@ public class AdsManager : ASingleton<AdsManager>
 				if(type == ADS_TYPE.AT_INVALID) unityAds.Show("video");
 				else unityAds.Show("rewardedVideo");
 
-                GameManager.Instance.watchRewardAdsCount++;
-
 				return true;
 			}	
 		}

@@ -39,7 +39,7 @@ public class BoardCover : MonoBehaviour {
 
 	void initCell(Transform trans, int index)
 	{
-        Transform cover = this.transform.GetChild(index);
+        Transform cover = index < this.transform.childCount ? this.transform.GetChild(index) : null;
         if (cover == null)
             return;
 

@@ -17,10 +17,6 @@ public class CompareStatsElem : MonoBehaviour {
 			// Hidden first, so a value of zero leaves the label hidden.
 			label.cachedGameObject.SetActive (false);
 
-			if (invertPlusMinus) {
-				value = -value;
-			}
-
 			if (value > 0) {
 				label.cachedGameObject.SetActive (true);
 				// The sign is written explicitly because Abs drops it.

@@ -463,9 +463,9 @@ public class GameManager : ASingleton<GameManager> {
             yield return null;
         }
 
-        // Compares only the day of the year, so the first day of a new year (1) is not greater
-        // than a stored 365 and no reward is granted until the day number passes it again.
-        int day = DateTime.Now.DayOfYear;
+        // The year is part of the day number, so the first day of a new year is greater than
+        // any day of the year before.
+        int day = DateTime.Now.Year * 1000 + DateTime.Now.DayOfYear;
         if (day > PersistenceData.Instance.SaveData.PlyStats.LastDayReward)
         {
             // The reward requires the Town scene and tutorials 2 and 3 completed; otherwise the

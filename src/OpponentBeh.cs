@@ -158,6 +158,7 @@ public class OpponentBeh : MonoBehaviour
 
 	void Update ()
 	{
+#if UNITY_EDITOR
 		if(Input.GetKeyDown(KeyCode.X))
 		{
 
@@ -169,6 +170,7 @@ public class OpponentBeh : MonoBehaviour
 
 			Move (moveCellSelected);
 		}
+#endif
 
 
 		if(!moving)

@@ -188,8 +188,8 @@ public class TavernContainer : TownRoomBaseContainer {
 		talkCloud.Close();
 		MonoBehaviourSingleton<SndManager>.Instance.PlayTapButton();
 
-		// The hardware back button leaves the shop; the listener is removed in TavernShopExit and
-		// in OnDisable.
+		// The hardware back button leaves the shop; the listener is removed in TavernShopExit,
+		// TavernHideShop and OnDisable.
 		HardwareButtonService.AddListener(TavernShopExit);
 	}
 
@@ -261,9 +261,7 @@ public class TavernContainer : TownRoomBaseContainer {
 		buttonsContainer.SetActive(true);
 		containerCharacters.SetActive(false);
 		playerFace.gameObject.SetActive(false);
-		// TavernShopExit is the listener added in TavernShowShop; this removes a different
-		// delegate.
-		HardwareButtonService.RemoveListener(TavernHideShop);
+		HardwareButtonService.RemoveListener(TavernShopExit);
 	}
 
 	void OnDisable() {

@@ -104,7 +104,7 @@ public class TeleportBeh : MonoBehaviour{
                 toTeleport = gameLogic.getCell(27, 33);
             }
             else if(ID == 1003){
-                toTeleport = gameLogic.getCell(27, 33);
+                toTeleport = gameLogic.getCell(21, 38);
             }
         }
 

@@ -58,7 +58,6 @@ public class TorchBeh : MonoBehaviour{
             if(effect){
                 effect.Play(true);
             }
-            MonoBehaviourSingleton<SndManager>.Instance.PlayFireLight();
         }
 
 

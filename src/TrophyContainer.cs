@@ -245,6 +245,7 @@ public class TrophyContainer : TownRoomBaseContainer {
 		tweenPos.PlayReverse();
 
 		HardwareButtonService.RemoveListener(HideMultiPlayer);
+		HardwareButtonService.RemoveListener(ClickStopSearching);
 	}
 
 	public void ClickStopSearching() {
@@ -281,6 +282,7 @@ public class TrophyContainer : TownRoomBaseContainer {
 	void OnDisable() {
 		if (Application.isPlaying) {
 			HardwareButtonService.RemoveListener(HideMultiPlayer);
+			HardwareButtonService.RemoveListener(ClickStopSearching);
 			HardwareButtonService.RemoveListener(HideContainerPvPInfo);
 			HardwareButtonService.RemoveListener(OnHideDialog);
 		}

@@ -35,7 +35,7 @@ public class UnityAds : MonoBehaviour
 	{
 		if(!init)
 		{
-			if(iOSBasicPlugin.IsInternet())
+			if(Advertisement.isSupported && iOSBasicPlugin.IsInternet())
 			{
 				init = true;
 				Advertisement.Initialize(ID, TEST_MODE);

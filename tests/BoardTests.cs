@@ -81,6 +81,16 @@ public class BoardTests : GameTest
 	}
 
 	[Fact]
+	public void OneCellPathReParentsAnOpenCellReachedMoreCheaplyLater()
+	{
+		BoardScene.Build(BoardSetup.Level("10,12,0", "0,0,0", "0,12,12", "0,0,0"));
+
+		List<ANode> path = AStar.Instance.CalcPath(0, 0, 2, 3);
+
+		Assert.Equal(new[] { (2, 3), (1, 3), (0, 2), (0, 1) }, path.Select(n => (n.LocX, n.LocY)));
+	}
+
+	[Fact]
 	public void NoWayThroughGivesAnEmptyPath()
 	{
 		BoardScene.Build(BoardSetup.Level("10,12,0", "12,12,0", "0,0,0"));
@@ -193,12 +203,17 @@ public class BoardTests : GameTest
 	[InlineData(-20, 15, 5)]
 	[InlineData(-39, 15, 15)]
 	[InlineData(-40, 5, 15)]
+	[InlineData(1003, 21, 38)]
 	public void SingleEndedTeleportGoesToTheCellItsIdRangeNames(int id, int x, int y)
 	{
-		GameLogic game = BoardScene.Build();
+		// 34 x 44, large enough for the fixed cells of ids 1000 to 1003, the player at (2,2).
+		string[] rows = Enumerable.Repeat(string.Join(",", Enumerable.Repeat("0", 34)), 44).ToArray();
+		rows[2] = "0,0,10" + rows[2].Substring(5);
+		GameLogic game = BoardScene.Build(BoardSetup.Level(rows));
 		game.teleportManager.AddForceTeleport(3, 2, id);
 		Cell tele = game.getCell(3, 2);
-		Assert.Equal(Color.white, tele.SpriteRen.color);
+		// Only positive ids keep the pair colour.
+		Assert.Equal(id < 0, Color.white.Equals(tele.SpriteRen.color));
 
 		Assert.Equal(new Vector2(x, y), game.teleportManager.TeleportPlayer(game, tele));
 		Host.Run(0.2f);
@@ -290,6 +305,12 @@ public class BoardTests : GameTest
 		Assert.True(cover.GetChild(1).gameObject.activeSelf);
 		Assert.Contains(cover.GetChild(1).GetComponent<SpriteRenderer>().sprite, BoardSetup.Cover.SpriteCellTab);
 		Assert.False(cover.GetChild(2).gameObject.activeSelf);
+
+		// More distant items than the eight covers: the ones past the last cover stay uncovered.
+		for (int x = 0; x < 7; x++)
+			game.AddCell(x, 9, Cell.TYPE.T_DIAMOND, 1);
+		BoardSetup.Cover.CoverBoard(game, 0, 0);
+		Assert.True(cover.GetChild(7).gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -126,6 +126,8 @@ public class GameManagerTests : GameTest
 	public void DailyChestPopupOnceADayReschedulesTheFreeChestPushAndItsButtonOpensTheFreeChest()
 	{
 		GameManager gm = Scene();
+		// Last claimed on the last day of last year.
+		PersistenceData.Instance.SaveData.PlyStats.LastDayReward = (DateTime.Now.Year - 1) * 1000 + 365;
 		LocalPushNotify.Instance.ScheduleFreeChest();
 		int oldPush = PersistenceData.Instance.SaveData.RegisteredPushes.Single().PushID;
 
@@ -138,7 +140,7 @@ public class GameManagerTests : GameTest
 		Assert.NotEqual(oldPush, push.PushID);
 		Assert.Equal(push.PushID, UM_NotificationController.Instance.Scheduled.Single().Id);
 		PersistenceData.Instance.Load();
-		Assert.Equal(DateTime.Now.DayOfYear, PersistenceData.Instance.SaveData.PlyStats.LastDayReward);
+		Assert.Equal(DateTime.Now.Year * 1000 + DateTime.Now.DayOfYear, PersistenceData.Instance.SaveData.PlyStats.LastDayReward);
 
 		popup.OnOpenChest();
 		Assert.False(popup.gameObject.activeSelf);

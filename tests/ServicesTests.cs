@@ -466,7 +466,7 @@ public class ServicesTests : GameTest
 		Host.Run(1.5f);
 
 		Assert.True(popup.gameObject.activeSelf);
-		Assert.Equal(DateTime.Now.DayOfYear, PersistenceData.Instance.SaveData.PlyStats.LastDayReward);
+		Assert.Equal(DateTime.Now.Year * 1000 + DateTime.Now.DayOfYear, PersistenceData.Instance.SaveData.PlyStats.LastDayReward);
 		Assert.Equal("FC", Assert.Single(Pushes).ID);
 		Assert.NotEqual(launchId, Pushes[0].PushID);
 		Assert.Empty(Host.Exceptions);

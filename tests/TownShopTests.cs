@@ -305,6 +305,14 @@ public class TownShopTests : GameTest
 		Assert.Equal(Localization.Get("MultiError"), popup.labelMsg.text);
 		Assert.False(tr.containerMultiplayer.activeSelf || UnityEngine.Object.FindObjectOfType<NetworkManager>().isSearching);
 		Assert.True(tr.buttonsContainer.activeSelf);
+
+		// The closed matchmaking panel no longer answers the back key.
+		Escape();
+		Assert.False(popup.gameObject.activeSelf);
+		tr.ShowFriends();
+		Escape();
+		Assert.True(tr.containerFriends.activeSelf);
+		Assert.False(tr.buttonsContainer.activeSelf);
 	}
 
 	// BESTIARY
@@ -522,17 +530,18 @@ public class TownShopTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(3, "+3")]
-	[InlineData(-3, "-3")]
-	[InlineData(0, "")]
-	public void StatDiffsAreSignedGreenOrRedZeroHidden(int diff, string text)
+	[InlineData(3, false, "+3")]
+	[InlineData(-3, false, "-3")]
+	[InlineData(0, false, "")]
+	[InlineData(3, true, "-3")]
+	public void StatDiffsAreSignedGreenOrRedZeroHidden(int diff, bool invert, string text)
 	{
 		UILabel label = Make<UILabel>();
 		CompareStatsElem elem = label.gameObject.AddComponent<CompareStatsElem>();
 		elem.colorRed = Color.red;
 		elem.coloerGreen = Color.green;
 
-		elem.SetStats(diff);
+		elem.SetStats(diff, invert);
 
 		Assert.Equal(text, label.text);
 		Assert.Equal(text != "", label.gameObject.activeSelf);
